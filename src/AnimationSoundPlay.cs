@@ -6,7 +6,7 @@ public class AnimationSoundPlay : MonoBehaviour {
     {
         // Scales the source's own volume by the global sound-effect level before playing, so
         // repeated calls compound the scaling.
-        playSound.volume *= GlobalObject.gSEVolume;
+        playSound.volume *= (float)GlobalObject.gSEVolume;
         playSound.Play();
     }
 }

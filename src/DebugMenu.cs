@@ -226,22 +226,22 @@ public class DebugMenu : MonoBehaviour
 
                 // Friend and Favorite share the same highlight colour and differ only in normal
                 // colour.
-                if (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eFriend) // 青色(通常-フレンド)
+                if (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist) // 青色(通常-フレンド)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.7f, 1f);
                     cb.normalColor = Color.cyan;
                 }
-                else if (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eHave) // 緑色(通常)
+                else if (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase) // 緑色(通常)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.35f, 1f);
                     cb.normalColor = Color.green;
                 }
-                else if (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eNotImplemented) // 赤色(未実装)
+                else if (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist) // 赤色(未実装)
                 {
                     cb.highlightedColor = new Color(0.7f, 0.35f, 0.35f, 1f);
                     cb.normalColor = Color.red;
                 }
-                else if (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eFavorite) // 黄色(通常-お気に入り)
+                else if (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite) // 黄色(通常-お気に入り)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.7f, 1f);
                     cb.normalColor = Color.yellow;
@@ -266,17 +266,17 @@ public class DebugMenu : MonoBehaviour
             {
                 ColorBlock cb = button.colors;
 
-                if (GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostumeGetFavotite) // 青色(通常-フレンド)
+                if (GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave) // 青色(通常-フレンド)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.7f, 1f);
                     cb.normalColor = Color.cyan;
                 }
-                else if (GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostumeGetHave) // 緑色(通常)
+                else if (GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase) // 緑色(通常)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.35f, 1f);
                     cb.normalColor = Color.green;
                 }
-                else if (GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented) // 赤色(未実装)
+                else if (GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist) // 赤色(未実装)
                 {
                     cb.highlightedColor = new Color(0.7f, 0.35f, 0.35f, 1f);
                     cb.normalColor = Color.red;
@@ -302,17 +302,17 @@ public class DebugMenu : MonoBehaviour
             {
                 ColorBlock cb = button.colors;
 
-                if (GlobalObject.gGetCostumeSuit[i] == GlobalObject.ECostumeGetStasus.eCostumeGetFavotite) // 青色(通常-フレンド)
+                if (GlobalObject.gGetCostumeSuit[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave) // 青色(通常-フレンド)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.7f, 1f);
                     cb.normalColor = Color.cyan;
                 }
-                else if (GlobalObject.gGetCostumeSuit[i] == GlobalObject.ECostumeGetStasus.eCostumeGetHave) // 緑色(通常)
+                else if (GlobalObject.gGetCostumeSuit[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase) // 緑色(通常)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.35f, 1f);
                     cb.normalColor = Color.green;
                 }
-                else if (GlobalObject.gGetCostumeSuit[i] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented) // 赤色(未実装)
+                else if (GlobalObject.gGetCostumeSuit[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist) // 赤色(未実装)
                 {
                     cb.highlightedColor = new Color(0.7f, 0.35f, 0.35f, 1f);
                     cb.normalColor = Color.red;
@@ -429,31 +429,31 @@ public class DebugMenu : MonoBehaviour
     public void OnClickSetCharacterSetting(int chara)
     {
         // 未実装なら取得不可
-        if (GlobalObject.gGetHoshikui[chara] == GlobalObject.ECharaGetStasus.eNotImplemented)
+        if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist)
         {
             return;
         }
 
         SelectCharacter = chara;
 
-        if (GlobalObject.gGetHoshikui[chara] == GlobalObject.ECharaGetStasus.eFriend)
+        if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist)
         {
-            GlobalObject.gGetHoshikui[chara] = GlobalObject.ECharaGetStasus.eFavorite; // お気に入りに変更
+            GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite; // お気に入りに変更
         }
-        else if (GlobalObject.gGetHoshikui[chara] == GlobalObject.ECharaGetStasus.eFavorite)
+        else if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite)
         {
                 // Favorite goes back to None, so a full cycle is four clicks.
-                GlobalObject.gGetHoshikui[chara] = GlobalObject.ECharaGetStasus.eNone;
+                GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone;
         }
-        else if (GlobalObject.gGetHoshikui[chara] == GlobalObject.ECharaGetStasus.eNone)
+        else if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone)
         {
-            GlobalObject.gGetHoshikui[chara] = GlobalObject.ECharaGetStasus.eHave;
+            GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase;
         }
         else
         {
             // Cycle per click is None → Have → Friend → Favorite → None. This else branch takes
             // eHave and any other value not listed above, and sets it to Friend.
-            GlobalObject.gGetHoshikui[chara] = GlobalObject.ECharaGetStasus.eFriend; // 1→2
+            GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist; // 1→2
         }
 
         UpdateCharacterMenu();
@@ -470,8 +470,8 @@ public class DebugMenu : MonoBehaviour
         // from passing.
         for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
         {
-            if ((GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eFriend) ||
-                (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eNotImplemented))
+            if ((GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist) ||
+                (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist))
             {
                 flg++;
             }
@@ -485,7 +485,7 @@ public class DebugMenu : MonoBehaviour
             for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
             {
                 // These bulk loops overwrite every entry, including not-implemented ones.
-                GlobalObject.gGetHoshikui[i] = GlobalObject.ECharaGetStasus.eNone;
+                GlobalObject.gGetHoshikui[i] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone;
             }
         }
         else
@@ -494,8 +494,8 @@ public class DebugMenu : MonoBehaviour
             flg = 0;
             for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
             {
-                if ((GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eHave) ||
-                    (GlobalObject.gGetHoshikui[i] == GlobalObject.ECharaGetStasus.eNotImplemented))
+                if ((GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase) ||
+                    (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist))
                 {
                     flg++;
                 }
@@ -506,7 +506,7 @@ public class DebugMenu : MonoBehaviour
                 // 全部フレンドに
                 for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
                 {
-                    GlobalObject.gGetHoshikui[i] = GlobalObject.ECharaGetStasus.eFriend;
+                    GlobalObject.gGetHoshikui[i] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
                 }
             }
             else
@@ -514,7 +514,7 @@ public class DebugMenu : MonoBehaviour
                 // 全部所持に
                 for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
                 {
-                    GlobalObject.gGetHoshikui[i] = GlobalObject.ECharaGetStasus.eHave;
+                    GlobalObject.gGetHoshikui[i] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase;
                 }
             }
         }
@@ -529,26 +529,26 @@ public class DebugMenu : MonoBehaviour
     public void OnClickSetCostumeSetting(int costume)
     {
         // 未実装なら取得不可
-        if (GlobalObject.gGetCostume[costume] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented)
+        if (GlobalObject.gGetCostume[costume] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist)
         {
             return;
         }
 
         SelectCostume = costume;
 
-        if (GlobalObject.gGetCostume[costume] == GlobalObject.ECostumeGetStasus.eCostumeGetFavotite)
+        if (GlobalObject.gGetCostume[costume] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave)
         {
-            GlobalObject.gGetCostume[costume] = GlobalObject.ECostumeGetStasus.eCostumeGetNone; // 2→0
+            GlobalObject.gGetCostume[costume] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetNone; // 2→0
         }
-        else if (GlobalObject.gGetCostume[costume] == GlobalObject.ECostumeGetStasus.eCostumeGetNone)
+        else if (GlobalObject.gGetCostume[costume] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNone)
         {
-            GlobalObject.gGetCostume[costume] = GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 0→1
+            GlobalObject.gGetCostume[costume] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase; // 0→1
         }
         else
         {
             // This else branch takes eCostumeGetHave and any value not listed above, so the cycle
             // is None → Have → Favorite → None.
-            GlobalObject.gGetCostume[costume] = GlobalObject.ECostumeGetStasus.eCostumeGetFavotite; // 1→2
+            GlobalObject.gGetCostume[costume] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 1→2
         }
 
         UpdateCostumeMenu();
@@ -564,8 +564,8 @@ public class DebugMenu : MonoBehaviour
         // Same three-way bulk cycle as the characters, using Favorite in place of Friend.
         for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
         {
-            if ((GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostumeGetFavotite) ||
-                (GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented))
+            if ((GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave) ||
+                (GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist))
             {
                 flg++;
             }
@@ -578,7 +578,7 @@ public class DebugMenu : MonoBehaviour
             // 全部未所持に
             for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
             {
-                GlobalObject.gGetCostume[i] = GlobalObject.ECostumeGetStasus.eCostumeGetNone;
+                GlobalObject.gGetCostume[i] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetNone;
             }
         }
         else
@@ -587,8 +587,8 @@ public class DebugMenu : MonoBehaviour
             flg = 0;
             for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
             {
-                if ((GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostumeGetHave) ||
-                    (GlobalObject.gGetCostume[i] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented))
+                if ((GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase) ||
+                    (GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist))
                 {
                     flg++;
                 }
@@ -599,7 +599,7 @@ public class DebugMenu : MonoBehaviour
                 // 全部お気に入りに
                 for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
                 {
-                    GlobalObject.gGetCostume[i] = GlobalObject.ECostumeGetStasus.eCostumeGetFavotite;
+                    GlobalObject.gGetCostume[i] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave;
                 }
             }
             else
@@ -607,7 +607,7 @@ public class DebugMenu : MonoBehaviour
                 // 全部所持に
                 for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
                 {
-                    GlobalObject.gGetCostume[i] = GlobalObject.ECostumeGetStasus.eCostumeGetHave;
+                    GlobalObject.gGetCostume[i] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase;
                 }
             }
         }
@@ -621,24 +621,24 @@ public class DebugMenu : MonoBehaviour
     public void OnClickSetCostumeSuitSetting(int costumeSuit)
     {
         // 未実装なら取得不可
-        if (GlobalObject.gGetCostumeSuit[costumeSuit] == GlobalObject.ECostumeGetStasus.eCostuneNotImplemented)
+        if (GlobalObject.gGetCostumeSuit[costumeSuit] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist)
         {
             return;
         }
 
         // Same None → Have → Favorite → None cycle as costumes, applied to gGetCostumeSuit.
         // SelectCostume is not changed here.
-        if (GlobalObject.gGetCostumeSuit[costumeSuit] == GlobalObject.ECostumeGetStasus.eCostumeGetFavotite)
+        if (GlobalObject.gGetCostumeSuit[costumeSuit] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave)
         {
-            GlobalObject.gGetCostumeSuit[costumeSuit] = GlobalObject.ECostumeGetStasus.eCostumeGetNone; // 2→0
+            GlobalObject.gGetCostumeSuit[costumeSuit] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetNone; // 2→0
         }
-        else if (GlobalObject.gGetCostumeSuit[costumeSuit] == GlobalObject.ECostumeGetStasus.eCostumeGetNone)
+        else if (GlobalObject.gGetCostumeSuit[costumeSuit] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNone)
         {
-            GlobalObject.gGetCostumeSuit[costumeSuit] = GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 0→1
+            GlobalObject.gGetCostumeSuit[costumeSuit] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetPurchase; // 0→1
         }
         else
         {
-            GlobalObject.gGetCostumeSuit[costumeSuit] = GlobalObject.ECostumeGetStasus.eCostumeGetFavotite; // 1→2
+            GlobalObject.gGetCostumeSuit[costumeSuit] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 1→2
             // Only on the step to Favorite, GetCostumeSuit is called and the costume buttons are
             // recoloured as well as the outfit buttons.
             GlobalObject.GetCostumeSuit(costumeSuit, GlobalObject.ECostumeGetStasus.eCostumeGetHave);

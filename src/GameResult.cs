@@ -209,8 +209,8 @@ public class GameResult : MonoBehaviour
         sound01.clip = Ok1SE;
         sound02 = childs[1];
         sound02.clip = getJingle;
-        sound01.volume = GlobalObject.gSEVolume;
-        sound02.volume = GlobalObject.gSEVolume;
+        sound01.volume = (float)GlobalObject.gSEVolume;
+        sound02.volume = (float)GlobalObject.gSEVolume;
 
         int selectAreaScore = 0; // このエリア全体のスコア
         int selectAreaCleardNum = 0; // このエリアのクリアーしたステージ数

@@ -2791,8 +2791,8 @@ public class MenuControl : MonoBehaviour
 		MenuTitle.ActiveNormal();
 		
 		// スライダー更新
-		VolumeBGMSetting.value = GlobalObject.gBGMVolume;
-		VolumeSESetting.value = GlobalObject.gSEVolume;
+		VolumeBGMSetting.value = (float)GlobalObject.gBGMVolume;
+		VolumeSESetting.value = (float)GlobalObject.gSEVolume;
 	}
 	
 	/// <summary>
@@ -3007,8 +3007,8 @@ public class MenuControl : MonoBehaviour
 		MenuTitle.ActiveNormal();
 		
 		// スライダー更新
-		VolumeBGMSetting.value = GlobalObject.gBGMVolume;
-		VolumeSESetting.value = GlobalObject.gSEVolume;
+		VolumeBGMSetting.value = (float)GlobalObject.gBGMVolume;
+		VolumeSESetting.value = (float)GlobalObject.gSEVolume;
 	}
 	
 	// プレゼント

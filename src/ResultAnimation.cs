@@ -40,7 +40,7 @@ public class ResultAnimation : MonoBehaviour
         float targetTime = Time.time + playTime;
 
         // The volume is multiplied on every Play, so calling it again lowers it further.
-        gaugeUpSound.volume *= GlobalObject.gSEVolume;
+        gaugeUpSound.volume *= (float)GlobalObject.gSEVolume;
         gaugeUpSound.Play();
         while(targetTime > Time.time)
         {

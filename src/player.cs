@@ -265,12 +265,12 @@ public class Player : MonoBehaviour
 		sound06 = audios[5];	sound06.clip = startJingle;
 
 		// 音量の設定
-		sound01.volume = GlobalObject.gSEVolume;
-		sound02.volume = GlobalObject.gSEVolume;
-		sound03.volume = GlobalObject.gSEVolume;
-		sound04.volume = GlobalObject.gSEVolume;
-		sound05.volume = GlobalObject.gSEVolume;
-		sound06.volume = GlobalObject.gSEVolume;
+		sound01.volume = (float)GlobalObject.gSEVolume;
+		sound02.volume = (float)GlobalObject.gSEVolume;
+		sound03.volume = (float)GlobalObject.gSEVolume;
+		sound04.volume = (float)GlobalObject.gSEVolume;
+		sound05.volume = (float)GlobalObject.gSEVolume;
+		sound06.volume = (float)GlobalObject.gSEVolume;
 
 		// リタイアラインとの当たり判定をなくす
 		GameObject[] bottomLine = GameObject.FindGameObjectsWithTag("BottomLine");
