@@ -1,15 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Example
 {
     /// <summary>
     /// The engine's part of running the game: a fresh start of the scripts, the persistent
-    /// objects, the scene builders, and the frames.
+    /// objects, the scene builders, the frames, and the player's clicks, taps and keys.
     /// </summary>
     public sealed class Host
     {
@@ -20,6 +24,8 @@ namespace Example
 
         public RuntimePlatform Platform = Application.platform;
         public string DataPath;
+
+        public bool Quit => Engine.QuitRequested;
 
         /// <summary>Settings from the environment: GAME_PLATFORM and GAME_DATA_PATH.</summary>
         public static Host FromEnvironment()
@@ -37,11 +43,152 @@ namespace Example
             foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
             Application.platform = Platform;
             Application.persistentDataPath = string.IsNullOrEmpty(DataPath) ? null : DataPath;
-            SceneManager.Register("Boot", GameData.Build);
+            Scenes.Register();
             SceneManager.LoadScene("Boot");
             if (scene != null) SceneManager.LoadScene(scene);
+            Frames();
+        }
+
+        /// <summary>Runs one command as the player gives it; returns what it prints.</summary>
+        public string Execute(string line)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return "";
+            string Arg(int i) => words.Length > i ? words[i] : throw new ArgumentException(words[0] + ": missing argument");
+            float Number(int i) => float.Parse(Arg(i), CultureInfo.InvariantCulture);
+            try
+            {
+                switch (words[0])
+                {
+                    case "click":
+                        var button = Find<Button>(Arg(1));
+                        if (button == null) return "no active button " + words[1];
+                        if (!button.interactable || !button.enabled) return words[1] + " is not interactable";
+                        Act(() => button.onClick.Invoke());
+                        break;
+                    case "tap": Input.Tap(); break;
+                    case "key": Input.Press(Enum.Parse<KeyCode>(Arg(1), true)); break;
+                    case "wait": Engine.Run(Number(1)); return "";
+                    case "slider":
+                        var slider = Find<Slider>(Arg(1));
+                        if (slider == null) return "no active slider " + words[1];
+                        Act(() => slider.value = Number(2));
+                        break;
+                    case "drag": return Drag(Arg(1), Number(2));
+                    case "send": return Send(Arg(1), Arg(2), words.Length > 3 ? words[3] : null);
+                    case "show": return Show();
+                    case "quit": Application.Quit(); return "";
+                    default: return "unknown command " + words[0];
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            {
+                return e.Message;
+            }
+            Frames();
+            return "";
+        }
+
+        /// <summary>The frame the action happens in, and one more so that a scene it loads has started.</summary>
+        static void Frames()
+        {
             Engine.RunFrame();
             Engine.RunFrame();
+        }
+
+        static void Act(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        static IEnumerable<GameObject> Active(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            int nth = hash > 0 && int.TryParse(name.Substring(hash + 1), out var n) ? n : 1;
+            if (hash > 0 && nth > 0 && name.Substring(hash + 1) == nth.ToString()) name = name.Substring(0, hash);
+            return Engine.Objects().Where(g => g.activeInHierarchy && Engine.NameMatches(g, name)).Skip(nth - 1);
+        }
+
+        static T Find<T>(string name) where T : Component =>
+            Active(name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+
+        /// <summary>A drag that starts on the named button, over the scroll view whose content holds it.</summary>
+        string Drag(string name, float pixels)
+        {
+            var button = Find<Button>(name);
+            if (button == null) return "no active button " + name;
+            var scroll = Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ScrollRect>())
+                .FirstOrDefault(s => s != null && s.content && IsUnder(button.transform, s.content));
+            if (scroll == null) return name + " is not in a scroll view";
+            var data = new PointerEventData { pointerPressRaycast = new RaycastResult { gameObject = button.gameObject } };
+            Act(() => scroll.OnBeginDrag(data));
+            data.position = new Vector2(pixels, 0);
+            Act(() => scroll.OnEndDrag(data));
+            Frames();
+            return "";
+        }
+
+        static bool IsUnder(Transform t, Transform ancestor)
+        {
+            for (; t != null; t = t.parent) if (t == ancestor) return true;
+            return false;
+        }
+
+        /// <summary>Calls a public method of the object's scripts, as animation events and SendMessage do.</summary>
+        string Send(string name, string method, string argument)
+        {
+            var target = Active(name).FirstOrDefault();
+            if (target == null) return "no active object " + name;
+            int count = 0;
+            foreach (var script in target.GetComponents<MonoBehaviour>())
+            {
+                var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
+                if (m == null) continue;
+                var args = argument == null ? null : new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+                Act(() =>
+                {
+                    try { m.Invoke(script, args); }
+                    catch (TargetInvocationException e) { throw e.InnerException; }
+                });
+                count++;
+            }
+            if (count == 0) return name + " has no public " + method;
+            Frames();
+            return "";
+        }
+
+        /// <summary>The loaded scenes, every active text, button and image, and the player on a stage.</summary>
+        public string Show()
+        {
+            var s = new StringBuilder();
+            s.AppendLine("scenes: " + string.Join(", ", Engine.LoadedScenes));
+            var seen = new Dictionary<string, int>();
+            foreach (var g in Engine.Objects().Where(g => g.activeInHierarchy).ToList())
+            {
+                var path = Engine.PathOf(g);
+                seen[path] = seen.TryGetValue(path, out var k) ? k + 1 : 1;
+                if (seen[path] > 1) path += "#" + seen[path];
+                foreach (var c in g.GetComponents<Component>())
+                {
+                    switch (c)
+                    {
+                        case Player p:
+                            s.AppendLine("player " + p.transform.position + " " + p.getStatus());
+                            break;
+                        case Text t when t.enabled:
+                            s.AppendLine("text " + path + ": " + t.text.Replace("\n", " | "));
+                            break;
+                        case Button b:
+                            s.AppendLine("button " + path + ": " + (b.interactable && b.enabled ? "interactable" : "not interactable") + " " + b.colors.normalColor);
+                            break;
+                        case Image i when i.enabled:
+                            s.AppendLine("image " + path + ": " + (i.sprite ? i.sprite.name : "none"));
+                            break;
+                    }
+                }
+            }
+            return s.ToString();
         }
     }
 }

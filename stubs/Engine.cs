@@ -435,7 +435,7 @@ namespace UnityEngine
                 var top = c.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Error(e); c.done = true; return; }
+                catch (Exception e) { Debug.LogException(e); c.done = true; return; }
                 if (!more)
                 {
                     c.stack.Pop();
@@ -487,7 +487,7 @@ namespace UnityEngine
             var m = FindMethod(b.GetType(), name, args.Length);
             if (m == null) return;
             try { m.Invoke(b, args); }
-            catch (TargetInvocationException e) { Error(e.InnerException); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
         /// <summary>Calls the named method on every script of the object, as SendMessage does.</summary>
@@ -496,10 +496,5 @@ namespace UnityEngine
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, name, args);
         }
 
-        internal static void Error(Exception e)
-        {
-            Errors.Add(e.ToString());
-            Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
-        }
     }
 }

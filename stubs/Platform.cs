@@ -97,6 +97,12 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
+        public static void LogException(Exception exception)
+        {
+            Engine.Errors.Add(exception.ToString());
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
+        }
+
         public static void Break() => Console.WriteLine("Debug.Break");
     }
 

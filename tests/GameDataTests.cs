@@ -20,3 +20,34 @@ public class GameDataTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 }
+
+public class GameDataRuleTests : GameTest
+{
+    [Fact]
+    public void StaminaRecoversOnePointForEachFullIntervalAndIsSaved()
+    {
+        Host.Start(null);
+        GlobalObject.GainStamina(-7);
+        GlobalObject.SetAdditionalTime(25 * 60000);
+        Engine.RunFrame();
+        Assert.Equal(2, GlobalObject.gStamina);
+
+        Host.Start(null);
+        Assert.Equal(2, GlobalObject.gStamina);
+    }
+
+    [Fact]
+    public void LoadingMarksNotImplementedEntriesAgainAndGrantsCostumesForClearedStages()
+    {
+        Host.Start(null);
+        GlobalObject.gGetHoshikui[19] = 2;
+        for (int stage = 0; stage < 4; stage++) GlobalObject.SetScore(0, stage, 1);
+        GlobalObject.SaveGameData();
+
+        Host.Start(null);
+        Assert.Equal(-1, GlobalObject.gGetHoshikui[19]);
+        Assert.Equal(2, GlobalObject.gGetCostumeSuit[0]);
+        Assert.Equal(new[] { 2, 2, 0 }, GlobalObject.gGetCostume[..3]);
+        Assert.Equal(1, GlobalObject.gGetCostumeSuit[1]);
+    }
+}

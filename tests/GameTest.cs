@@ -20,6 +20,18 @@ public abstract class GameTest : IDisposable
 
     protected string SaveFile => Path.Combine(DataPath, "gamedata.dat");
 
+    /// <summary>Runs the player's commands as the example reads them; returns what the last one printed.</summary>
+    protected string Do(params string[] commands)
+    {
+        string output = "";
+        foreach (var c in commands) output = Host.Execute(c);
+        return output;
+    }
+
+    protected string Show() => Host.Show();
+
+    protected static string Scenes => string.Join(",", Engine.LoadedScenes);
+
     public void Dispose()
     {
         Engine.Reset();
