@@ -22,14 +22,14 @@ namespace Example
             g.HoshikuiDesc = g.HoshikuiName.Select(n => n + " likes stars").ToArray();
             g.HoshikuiPrice1 = Same(50, 20);
             g.HoshikuiPrice2 = Same(240, 20);
-            g.HoshikuiResID = Enumerable.Range(1, 20).ToArray();
+            g.HoshikuiResID = Art.CharacterSheets;
             // By area: the character who comes after four stages, and the one in the shop after six.
             g.HoshikuiGetConditions1 = new[] { 2, 6, 8, 10, 14, 18, 20, 0, 0, 0, 0, 0, 0 };
             g.HoshikuiGetConditions2 = new[] { 7, 9, 11, 19, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 
             g.CostumeName = Names("Costume", 24);
             g.CostumeID = Enumerable.Range(101, 24).ToArray();
-            g.CostumeResID = Enumerable.Range(101, 24).ToArray();
+            g.CostumeResID = Art.CostumeSheets;
             g.CostumeSuitName = Names("Suit", 12);
             g.CostumeSuitID = Enumerable.Range(1, 12).ToArray();
             g.CostumeSuitItem1 = Enumerable.Range(0, 12).Select(i => 101 + 2 * i).ToArray();

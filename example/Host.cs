@@ -44,6 +44,7 @@ namespace Example
             Application.platform = Platform;
             Application.persistentDataPath = string.IsNullOrEmpty(DataPath) ? null : DataPath;
             Scenes.Register();
+            Art.Register();
             SceneManager.LoadScene("Boot");
             if (scene != null) SceneManager.LoadScene(scene);
             Frames();

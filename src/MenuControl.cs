@@ -256,12 +256,12 @@ public class MenuControl : MonoBehaviour
 		// 通知設定
 		PushNoticeMenuInst = (RectTransform)Instantiate(PushNoticeMenu);
 		PushNoticeMenuInst.SetParent(MenuContentRoot, false);
-		PushNoticeMenuInst.gameObject.SetActive(false);
 		Button PushNoticeSaveButton = PushNoticeMenuInst.GetComponentInChildren<Button>();
 		// The save action is tied to the first Button found in the notice menu.
 		PushNoticeSaveButton.onClick.AddListener(delegate() {
 			OnClickSaveLocalNotice();
 		});
+		PushNoticeMenuInst.gameObject.SetActive(false);
 
 		// プレゼントメニューインスタンス化
 		ClearPresentMenuInst = (RectTransform)Instantiate(ClearPresentMenu);

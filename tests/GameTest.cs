@@ -12,8 +12,13 @@ public abstract class GameTest : IDisposable
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     protected readonly Host Host;
 
+    readonly TextWriter console = Console.Out;
+    /// <summary>What the game printed (logs, addresses it opened, what it shared).</summary>
+    protected readonly StringWriter Printed = new StringWriter();
+
     protected GameTest()
     {
+        Console.SetOut(Printed);
         Directory.CreateDirectory(DataPath);
         Host = new Host { DataPath = DataPath, Platform = RuntimePlatform.LinuxPlayer };
     }
@@ -32,8 +37,21 @@ public abstract class GameTest : IDisposable
 
     protected static string Scenes => string.Join(",", Engine.LoadedScenes);
 
+    /// <summary>Starts the game, lets the test set the saved state up, then opens the scene.</summary>
+    protected void StartOn(string scene, Action setUp)
+    {
+        Host.Start(null);
+        setUp();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        Engine.RunFrame();
+        Engine.RunFrame();
+    }
+
+    protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
     public void Dispose()
     {
+        Console.SetOut(console);
         Engine.Reset();
         Directory.Delete(DataPath, true);
     }

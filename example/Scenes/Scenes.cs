@@ -11,7 +11,7 @@ namespace Example
             SceneManager.Register("Title", Title);
             SceneManager.Register("OP", Opening);
             SceneManager.Register("DebugMenu", DebugMenu);
-            SceneManager.Register("Menu", () => { });
+            SceneManager.Register("Menu", Menu);
         }
     }
 }
