@@ -76,7 +76,7 @@ namespace Example
                         Act(() => slider.value = Number(2));
                         break;
                     case "drag": return Drag(Arg(1), Number(2));
-                    case "send": return Send(Arg(1), Arg(2), words.Length > 3 ? words[3] : null);
+                    case "send": return Send(Arg(1), Arg(2), words.Skip(3).ToArray());
                     case "show": return Show();
                     case "quit": Application.Quit(); return "";
                     default: return "unknown command " + words[0];
@@ -137,16 +137,16 @@ namespace Example
         }
 
         /// <summary>Calls a public method of the object's scripts, as animation events and SendMessage do.</summary>
-        string Send(string name, string method, string argument)
+        string Send(string name, string method, string[] arguments)
         {
             var target = Active(name).FirstOrDefault();
             if (target == null) return "no active object " + name;
             int count = 0;
             foreach (var script in target.GetComponents<MonoBehaviour>())
             {
-                var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
+                var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == arguments.Length);
                 if (m == null) continue;
-                var args = argument == null ? null : new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+                var args = m.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 Act(() =>
                 {
                     try { m.Invoke(script, args); }

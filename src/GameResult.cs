@@ -73,6 +73,8 @@ public class GameResult : MonoBehaviour
     private int getHoshikuiKind;   // 獲得した星乙女
     private int purchaseHoshikuiKind;  // 購入が可能になった星乙女
     private int getCostumeKind;   // 獲得したコスチューム系統
+    private int shownHoshikuiKind;    // 獲得ウィンドウに表示中の星乙女（連れていくボタン用）
+    private int shownCostumeKind = -1; // 獲得ウィンドウに表示中のコスチューム系統（着用ボタン用）
     private int purchaseCostumeKind;  // 購入が可能になったコスチューム系統
     private int retakeCostume; // リトライ時にコスチュームを戻すのに必要な系統ID保持変数
     private int getGiftItemKind;  // プレゼントアイテムの種類
@@ -418,18 +420,18 @@ public class GameResult : MonoBehaviour
     // 新しい星乙女を持ってくる
     public void OnClickBringHoshikui()
     {
-        if (getHoshikuiKind > 0) {
+        if (shownHoshikuiKind > 0) {
             SoundManager.instance.PlaySE(0); // SE
-            GlobalObject.SetHoshikui (getHoshikuiKind);
+            GlobalObject.SetHoshikui (shownHoshikuiKind);
         }
     }
 
     // 新しいコスチュームを着用する
     public void OnClickChangeCostume()
     {
-        if (getCostumeKind >= 0) {
+        if (shownCostumeKind >= 0) {
             SoundManager.instance.PlaySE(0); // SE
-            GlobalObject.SetCostume (getCostumeKind);
+            GlobalObject.SetCostume (shownCostumeKind);
         }
     }
 
@@ -504,6 +506,7 @@ public class GameResult : MonoBehaviour
             HoshikuiIcon.sprite = CharaSelectIcon [getHoshikuiKind];
             HoshikuiNameText.text = GlobalObject.instance.HoshikuiName [getHoshikuiKind];
             HoshikuiDescText.text = GlobalObject.instance.HoshikuiDesc [getHoshikuiKind];
+            shownHoshikuiKind = getHoshikuiKind;
             getHoshikuiKind = 0;
 
             return resultState;
@@ -542,6 +545,7 @@ public class GameResult : MonoBehaviour
             ChangeMode (resultState);
             CostumeIcon1.sprite = CostumeSuitSelectIcon [getCostumeKind];
             CostumeNameText1.text = GlobalObject.instance.CostumeSuitName [getCostumeKind];
+            shownCostumeKind = getCostumeKind;
             getCostumeKind = -1;
             return resultState;
         }

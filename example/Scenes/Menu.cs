@@ -251,13 +251,7 @@ namespace Example
                 }
                 return page;
             });
-            menu.CommonWindow = Engine.Prefab(() =>
-            {
-                var window = Ui.Node("CommonWindow");
-                Ui.Text("CommonMesText", window);
-                Ui.Button("CommonOkButton", window);
-                return (RectTransform)window.transform;
-            });
+            menu.CommonWindow = CommonWindow();
             menu.StaminaOutWindow = Engine.Prefab(() =>
             {
                 var window = Ui.Node("StaminaOutWindow");
@@ -282,6 +276,15 @@ namespace Example
             menu.TutorialFirstGetCostume = Tutorial("TutorialFirstGetCostume", 0);
         }
 
+        /// <summary>The message window the scripts fill in by its text's name and answer by its button.</summary>
+        static RectTransform CommonWindow() => Engine.Prefab(() =>
+        {
+            var window = Ui.Node("CommonWindow");
+            Ui.Text("CommonMesText", window);
+            Ui.Button("CommonOkButton", window);
+            return (RectTransform)window.transform;
+        });
+
         static RectTransform Page(string name, string text)
         {
             var page = Ui.Node(name + "Page");
@@ -290,7 +293,7 @@ namespace Example
         }
 
         /// <summary>A tutorial window whose close button sets the progress flag that func names.</summary>
-        public static RectTransform Tutorial(string name, int func) => Engine.Prefab(() =>
+        static RectTransform Tutorial(string name, int func) => Engine.Prefab(() =>
         {
             var window = Ui.Node(name);
             var close = window.AddComponent<CloseWindow>();

@@ -12,6 +12,12 @@ namespace Example
             SceneManager.Register("OP", Opening);
             SceneManager.Register("DebugMenu", DebugMenu);
             SceneManager.Register("Menu", Menu);
+            SceneManager.Register("Game", Stage);
+            for (int area = 1; area <= 6; area++)
+                for (int stage = 1; stage <= 6; stage++) SceneManager.Register(string.Format("{0:D2}_{1}", area, stage), Stage);
+            SceneManager.Register("Retry", Retry);
+            SceneManager.Register("Result", Result);
+            StagePrefabs();
         }
     }
 }
