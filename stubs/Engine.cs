@@ -57,6 +57,7 @@ namespace UnityEngine
             Resources.Clear();
             Input.Clear();
             Physics2D.Clear();
+            Purchasing.BillingStandIn.Clear();
             QuitRequested = false;
             time = fixedTime = 0;
             frame = 0;

@@ -181,6 +181,7 @@ namespace Example
 
         static void Popups(MenuControl menu, GameObject canvas)
         {
+            var store = new GameObject("PurchaseControl").AddComponent<PurchaseControl>();
             var popup = menu.PopupWindowMenu = Ui.Node("PopupWindowMenu", canvas, false);
             menu.PopupWinMessage = Ui.Text("PopupWinMessage", popup);
             menu.PopupWinButtonOK = Ui.Button("PopupOkButton", popup);
@@ -188,7 +189,7 @@ namespace Example
 
             var purchase = menu.PurchaseWindowMenu = Ui.Node("PurchaseWindowMenu", canvas, false);
             menu.PerchaseWinMessage = Ui.Text("PerchaseWinMessage", purchase);
-            Ui.Button("PurchaseBuyButton", purchase);
+            Ui.Button("PurchaseBuyButton", purchase, store, "OnClickBuy");
             menu.PerchaseWinButtonCANCEL = Ui.Button("PurchaseCancelButton", purchase);
 
             var costume = menu.PurchaseCostumeWindowMenu = Ui.Node("PurchaseCostumeWindowMenu", canvas, false);
@@ -201,7 +202,10 @@ namespace Example
             var yes = Ui.Button("ShopCosPopupYesButton", costume);
             cos.ButtonAnim = yes.gameObject.AddComponent<Animator>();
             Ui.Button("ShopCosPopupNoButton", costume);
-            Ui.Text("ShopCosPopupMoney", Ui.Button("ShopCosPopupMoneyButton", costume).gameObject);
+            // The money button closes the popup as its No button does, then asks the store.
+            var money = Ui.Button("ShopCosPopupMoneyButton", costume, menu, "ConfirmCostumeBuying2", -1);
+            money.onClick.AddPersistentListener(store, "OnClickBuy");
+            Ui.Text("ShopCosPopupMoney", money.gameObject);
             menu.shopCostumeSuitFooter = Ui.Node("ShopCosPopupSuitFooter", costume);
             Ui.Image("ShopCosPopupFooterImg", menu.shopCostumeSuitFooter, Ui.Sprite("SuitFooter"));
         }
