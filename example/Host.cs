@@ -82,7 +82,7 @@ namespace Example
                     default: return "unknown command " + words[0];
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException)
             {
                 return e.Message;
             }
@@ -105,9 +105,12 @@ namespace Example
 
         static IEnumerable<GameObject> Active(string name)
         {
-            int hash = name.LastIndexOf('#');
-            int nth = hash > 0 && int.TryParse(name.Substring(hash + 1), out var n) ? n : 1;
-            if (hash > 0 && nth > 0 && name.Substring(hash + 1) == nth.ToString()) name = name.Substring(0, hash);
+            int hash = name.LastIndexOf('#'), nth = 1;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var n) && n > 0)
+            {
+                nth = n;
+                name = name.Substring(0, hash);
+            }
             return Engine.Objects().Where(g => g.activeInHierarchy && Engine.NameMatches(g, name)).Skip(nth - 1);
         }
 

@@ -462,7 +462,6 @@ namespace UnityEngine
                     {
                         WaitForEndOfFrame _ => false,
                         WaitForSeconds _ => time >= c.resumeAt - 1e-9,
-                        Coroutine other => other.done,
                         _ => c.frameQueued < frame,
                     };
                 if (ready) Step(c);

@@ -9,10 +9,12 @@ public class DebugMenuTests : GameTest
     [Fact]
     public void TogglesChangeWhatTheMenuShowsAndResetStartsOver()
     {
-        Host.Start("DebugMenu");
+        StartOn("DebugMenu", () => GlobalObject.SetScore(1, 0, 3));
         Assert.Contains("AreaSettingMenu/Area02: interactable " + Grey, Show());
-        Do("click Area02");
+        Assert.Contains("StageSettingMenu/Stage01: interactable " + Grey, Show());
+        Do("click Area02", "click Stage01");
         Assert.Contains("AreaSettingMenu/Area02: interactable " + Cyan, Show());
+        Assert.Contains("StageSettingMenu/Stage01: interactable " + Cyan, Show());
 
         Do("click StaminaButton", "click AddStaminaButton", "click StaminaMaxButton", "click AddStarButton");
         var shown = Show();
@@ -21,6 +23,8 @@ public class DebugMenuTests : GameTest
         int today = GlobalObject.GetFlag(15);
         Do("click DayForwardButton");
         Assert.Contains("DailyBonusDay: デイリー日 " + today + "/" + (today + 1), Show());
+        Do("click DayBackButton");
+        Assert.Contains("DailyBonusDay: デイリー日 " + today + "/" + today, Show());
 
         Do("click FlagsButton", "click Flag05");
         Assert.Equal(1, GlobalObject.GetFlag(5));

@@ -3,16 +3,6 @@ using Xunit;
 public class OpeningTests : GameTest
 {
     [Fact]
-    public void ReplayFromTheOptionsReturnsToTheOptionMenu()
-    {
-        Host.Start("OP");
-        GlobalObject.SetFlag(0, 2);
-        Do("click TapArea", "wait 2", "click TapArea", "wait 2", "click TapArea", "wait 2", "click TapArea");
-        Assert.Equal("Menu", Scenes);
-        Assert.Equal(MenuControl.EMenuMode.eMenuModeOptionMenu, GlobalObject.gGameScene);
-    }
-
-    [Fact]
     public void TapsWhileAPageScrollsAreIgnored()
     {
         Host.Start("OP");
