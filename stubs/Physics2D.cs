@@ -123,7 +123,8 @@ namespace UnityEngine
                 foreach (var own in colliders.Where(c => c.gameObject == body.gameObject))
                     foreach (var other in statics)
                     {
-                        if (!Overlap(ShapeOf(own), ShapeOf(other), out var normal, out var target, out var point)) continue;
+                        var shape = ShapeOf(own);
+                        if (!Overlap(shape, ShapeOf(other), out var normal, out var target, out var point)) continue;
                         var pair = (own, other);
                         if (own.isTrigger || other.isTrigger)
                         {
@@ -133,7 +134,7 @@ namespace UnityEngine
                             events.Add((other.gameObject, "OnTriggerEnter2D", own));
                             continue;
                         }
-                        var offset = ShapeOf(own).center - (Vector2)t.position;
+                        var offset = shape.center - (Vector2)t.position;
                         t.position = new Vector3(target.x - offset.x, target.y - offset.y, t.position.z);
                         float into = Vector2.Dot(v, normal);
                         if (into < 0) v -= normal * into;
