@@ -224,8 +224,8 @@ public class DebugMenu : MonoBehaviour
             {
                 ColorBlock cb = button.colors;
 
-                // Friend and Favorite share the same highlight colour and differ only in normal
-                // colour.
+                // eHoshikuiGetExsist and eHoshikuiFavourite share the same highlight colour and differ
+                // only in normal colour.
                 if (GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist) // 青色(通常-フレンド)
                 {
                     cb.highlightedColor = new Color(0.35f, 0.7f, 0.7f, 1f);
@@ -442,7 +442,7 @@ public class DebugMenu : MonoBehaviour
         }
         else if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite)
         {
-                // Favorite goes back to None, so a full cycle is four clicks.
+                // eHoshikuiFavourite goes back to eHoshikuiGetNone, so a full cycle is four clicks.
                 GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone;
         }
         else if (GlobalObject.gGetHoshikui[chara] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone)
@@ -451,8 +451,8 @@ public class DebugMenu : MonoBehaviour
         }
         else
         {
-            // Cycle per click is None → Have → Friend → Favorite → None. This else branch takes
-            // eHave and any other value not listed above, and sets it to Friend.
+            // Cycle per click is None → Purchase → Exsist → Favourite → None. This else branch takes
+            // eHoshikuiGetPurchase and any other value not listed above, and sets eHoshikuiGetExsist.
             GlobalObject.gGetHoshikui[chara] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist; // 1→2
         }
 
@@ -466,7 +466,7 @@ public class DebugMenu : MonoBehaviour
 
         // 未実装を除いて全部フレンドか？
         int flg = 0;
-        // Not-implemented entries count toward the total, so they never stop the "all Friend" test
+        // eHoshikuiGetNoExsist entries count toward the total, so they never stop the "all Exsist" test
         // from passing.
         for (i = 0; i < GlobalObject.gHoshikuiKindMax; i++)
         {
@@ -477,8 +477,8 @@ public class DebugMenu : MonoBehaviour
             }
         }
 
-        // Bulk cycle: all Friend → all None, all Have → all Friend, anything else → all Have. With
-        // none implemented, the first test passes and everything is set to None.
+        // Bulk cycle: all Exsist → all None, all Purchase → all Exsist, anything else → all Purchase.
+        // With none implemented, the first test passes and everything is set to None.
         if (flg == GlobalObject.gHoshikuiKindMax)
         {
             // 全部未所持に
@@ -546,8 +546,8 @@ public class DebugMenu : MonoBehaviour
         }
         else
         {
-            // This else branch takes eCostumeGetHave and any value not listed above, so the cycle
-            // is None → Have → Favorite → None.
+            // This else branch takes eCostumeGetPurchase and any value not listed above and sets
+            // eCostumeGetHave, so the cycle is None → Purchase → Have → None.
             GlobalObject.gGetCostume[costume] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 1→2
         }
 
@@ -561,7 +561,7 @@ public class DebugMenu : MonoBehaviour
 
         // 未実装を除いて全部お気に入りか？
         int flg = 0;
-        // Same three-way bulk cycle as the characters, using Favorite in place of Friend.
+        // Same three-way bulk cycle as the characters, using eCostumeGetHave in place of Exsist.
         for (i = 0; i < GlobalObject.gCostumeKindMax; i++)
         {
             if ((GlobalObject.gGetCostume[i] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave) ||
@@ -571,8 +571,8 @@ public class DebugMenu : MonoBehaviour
             }
         }
 
-        // All Favorite (or not implemented) → all None, all Have → all Favorite, anything else →
-        // all Have.
+        // All Have (or NoExsist) → all None, all Purchase → all Have, anything else →
+        // all Purchase.
         if (flg == GlobalObject.gCostumeKindMax)
         {
             // 全部未所持に
@@ -626,7 +626,7 @@ public class DebugMenu : MonoBehaviour
             return;
         }
 
-        // Same None → Have → Favorite → None cycle as costumes, applied to gGetCostumeSuit.
+        // Same None → Purchase → Have → None cycle as costumes, applied to gGetCostumeSuit.
         // SelectCostume is not changed here.
         if (GlobalObject.gGetCostumeSuit[costumeSuit] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave)
         {
@@ -639,7 +639,7 @@ public class DebugMenu : MonoBehaviour
         else
         {
             GlobalObject.gGetCostumeSuit[costumeSuit] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave; // 1→2
-            // Only on the step to Favorite, GetCostumeSuit is called and the costume buttons are
+            // Only on the step to eCostumeGetHave, GetCostumeSuit is called and the costume buttons are
             // recoloured as well as the outfit buttons.
             GlobalObject.GetCostumeSuit(costumeSuit, GlobalObject.ECostumeGetStasus.eCostumeGetHave);
             UpdateCostumeMenu();

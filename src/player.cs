@@ -584,6 +584,7 @@ public class Player : MonoBehaviour
 			hoshiGetNumber--;
 			hoshiGetNum.text = hoshiGetNumber.ToString ();
 			sound02.PlayOneShot(sound02.clip);
+			GlobalObject.SetHoshiNumber(hoshiGetNumber);
 			GameObject i = (GameObject)Instantiate(hoshiLoseEffect);
 			i.transform.position = transform.position + new Vector3(0f, 0.5f, 0f);
 			Rigidbody2D i_rb2D = i.GetComponent<Rigidbody2D>();
@@ -924,6 +925,7 @@ public class Player : MonoBehaviour
 		int stageCnt = (GlobalObject.gSelectedArea - 1) * GlobalObject.gStageNum + GlobalObject.gSelectedStage - 1;
 		// A forced full clear sets the star count to exactly the stage's passing mark.
 		hoshiGetNumber = (int)GlobalObject.instance.StagePassingMark [stageCnt];
+		GlobalObject.SetHoshiNumber(hoshiGetNumber);
 		GlobalObject.gGetHoshiNumberTotal += hoshiGetNumber;
 		GlobalObject.gPlayingTimes++;
 
@@ -951,6 +953,7 @@ public class Player : MonoBehaviour
 		if (hoshiGetNumber <= 0) {
 			hoshiGetNumber = 1;
 		}
+		GlobalObject.SetHoshiNumber(hoshiGetNumber);
 		GlobalObject.gGetHoshiNumberTotal += hoshiGetNumber;
 		GlobalObject.gPlayingTimes++;
 		

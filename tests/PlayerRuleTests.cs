@@ -46,7 +46,7 @@ public class PlayerRuleTests : StageTest
     }
 
     [Fact]
-    public void AStumbleKnocksTheRunnerBackAndItGetsUpAfterLyingDown()
+    public void AStumbleKnocksTheRunnerBackItGetsUpAndTheResultShowsTheKeptStars()
     {
         StartStage();
         RunTo(18.8f);
@@ -58,6 +58,13 @@ public class PlayerRuleTests : StageTest
         Assert.Contains("GameCanvas(Clone)/Num: 9", Show());
         Do("wait 3.5");
         Assert.Equal(Player.EGameState.eMove, State);
+
+        RunTo(38.5f);
+        Do("tap");
+        RunTo(56);
+        Do("wait 2", "wait 2.1");
+        Assert.Equal(9, GlobalObject.GetScore(0, 0));
+        Assert.Contains("ResultWindow/ScoreText: 9", Show());
     }
 
     [Fact]
