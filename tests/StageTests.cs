@@ -80,7 +80,9 @@ public class StageTests : StageTest
 
         Do("click BackToStagesButton");
         Assert.Equal("Menu", Scenes);
-        Assert.Contains("StageButton1/StageStarGetStarNum: 10", Show());
+        shown = Show();
+        Assert.Contains("StageButton1/StageStarGetStarNum: 10", shown);
+        foreach (var screen in new[] { "CharaIntroMenu", "ProfileMenu", "PlayingMenu", "SoundSettingMenu", "rightArea" }) Assert.DoesNotContain(screen, shown);
         Assert.Empty(Engine.Errors);
     }
 }

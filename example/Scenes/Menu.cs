@@ -48,8 +48,9 @@ namespace Example
             Ui.Button("CostumeShopButton", shop, menu, "OnClickGotoCostumeShopMenu");
             OptionScreens(menu, root);
 
-            var right = menu.rightArea = Ui.Node("rightArea", contents);
+            var right = menu.rightArea = Ui.Node("rightArea", contents, false);
             menu.CostumeCastOffButton = Ui.Button("CostumeCastOffButton", right, menu, "OnClickTakeOffCostume");
+            menu.CostumeCastOffButton.gameObject.SetActive(false);
             menu.ShareButton = Ui.Button("ShareButton", contents, menu, "OnClickShare").gameObject;
 
             var footer = Ui.Node("Footer", main);
@@ -111,7 +112,7 @@ namespace Example
 
         static void CharacterIntroduction(MenuControl menu, GameObject root)
         {
-            var intro = menu.CharaIntroMenu = Ui.Node("CharaIntroMenu", root);
+            var intro = menu.CharaIntroMenu = Ui.Node("CharaIntroMenu", root, false);
             Ui.Image("BackGround", intro);
             Ui.Image("Chara", intro);
             Ui.Image("Dummy_Chara", intro);
@@ -151,7 +152,7 @@ namespace Example
             foreach (var b in buttons) b.gameObject.AddComponent<Image>();
             top.WndImg = Ui.Sprites("OptionButtonBack", 3);
 
-            var profile = menu.ProfileMenu = Ui.Node("ProfileMenu", root);
+            var profile = menu.ProfileMenu = Ui.Node("ProfileMenu", root, false);
             menu.ProfHoshikuiNameText = Ui.Text("ProfHoshikuiName", profile);
             menu.ProfCostumeNameText = Ui.Text("ProfCostumeName", profile);
             menu.ProfReleaseAreaText = Ui.Text("ProfReleaseArea", profile);
@@ -165,14 +166,14 @@ namespace Example
             Ui.Image("CloseUpImage", closeUp, Ui.Sprite("ProfileCloseUp"));
             Ui.Button("CloseUpReturnButton", closeUp, menu, "ReturnProfileCloseUp");
 
-            var playing = menu.PlayingMenu = Ui.Node("PlayingMenu", root);
+            var playing = menu.PlayingMenu = Ui.Node("PlayingMenu", root, false);
             var index = Ui.Node("ManualIndex", playing);
             foreach (var page in new[] { 1, 6, 8, 13 }) Ui.Button("ManualFrom" + page, index, menu, "OnClickGotoPageInstructionPlaying", page);
             menu.PlayingManual = new[] { index }.Concat(Enumerable.Range(1, 14).Select(i => Ui.Image("ManualPage" + i, playing, Ui.Sprite("Manual" + i)).gameObject)).ToArray();
             menu.PlayingMenuPage = Ui.Node("PlayingMenuPage", playing);
             menu.PlayingMenuPageText = Ui.Text("PlayingMenuPageText", menu.PlayingMenuPage);
 
-            var sound = menu.SoundSettingMenu = Ui.Node("SoundSettingMenu", root);
+            var sound = menu.SoundSettingMenu = Ui.Node("SoundSettingMenu", root, false);
             menu.VolumeBGMSetting = Ui.Add<Slider>("BGMSlider", sound);
             menu.VolumeBGMSetting.onValueChanged.AddPersistentListener(menu, "OnChangeSliderBGMVolume");
             menu.VolumeSESetting = Ui.Add<Slider>("SESlider", sound);
