@@ -32,8 +32,9 @@ namespace Example
             g.CostumeResID = Art.CostumeSheets;
             g.CostumeSuitName = Names("Suit", 12);
             g.CostumeSuitID = Enumerable.Range(1, 12).ToArray();
-            g.CostumeSuitItem1 = Enumerable.Range(0, 12).Select(i => 101 + 2 * i).ToArray();
-            g.CostumeSuitItem2 = Enumerable.Range(0, 12).Select(i => 102 + 2 * i).ToArray();
+            // Suit n's first part is costume n (the scripts wear a suit by its index), its second costume 12 + n.
+            g.CostumeSuitItem1 = g.CostumeID.Take(12).ToArray();
+            g.CostumeSuitItem2 = g.CostumeID.Skip(12).ToArray();
             g.CostumeSuitItem3 = Same(-1, 12);
             g.CostumeSuitPrice1 = Same(30, 12);
             g.CostumeSuitPrice2 = Same(240, 12);

@@ -74,10 +74,10 @@ public class DebugMenuTests : GameTest
 
         Do("click Suit03");
         Assert.Equal(1, GlobalObject.gGetCostumeSuit[2]);
-        Assert.Equal(0, GlobalObject.gGetCostume[4]);
+        Assert.Equal(0, GlobalObject.gGetCostume[2]);
         Do("click Suit03");
         Assert.Equal(2, GlobalObject.gGetCostumeSuit[2]);
-        Assert.Equal(new[] { 2, 2 }, GlobalObject.gGetCostume[4..6]);
+        Assert.Equal(new[] { 2, 2 }, new[] { GlobalObject.gGetCostume[2], GlobalObject.gGetCostume[14] });
         Do("click Suit03");
         Assert.Equal(0, GlobalObject.gGetCostumeSuit[2]);
 

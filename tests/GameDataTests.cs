@@ -47,7 +47,7 @@ public class GameDataRuleTests : GameTest
         Host.Start(null);
         Assert.Equal(-1, GlobalObject.gGetHoshikui[19]);
         Assert.Equal(2, GlobalObject.gGetCostumeSuit[0]);
-        Assert.Equal(new[] { 2, 2, 0 }, GlobalObject.gGetCostume[..3]);
+        Assert.Equal(new[] { 2, 0, 2 }, new[] { GlobalObject.gGetCostume[0], GlobalObject.gGetCostume[1], GlobalObject.gGetCostume[12] });
         Assert.Equal(1, GlobalObject.gGetCostumeSuit[1]);
     }
 }

@@ -74,10 +74,10 @@ public class ItemShopTests : GameTest
     {
         StartOn("Menu", () => GlobalObject.gGetHoshiNumberTotal = 100);
         Do("click ShopButton", "click CostumeShopButton", "click ListItem(Clone)");
-        Assert.Contains("ShopCosPopupProductText: Costume13 | Costume14 | ", Show());
+        Assert.Contains("ShopCosPopupProductText: Costume07 | Costume19 | ", Show());
         Do("click ShopCosPopupYesButton", "click PopupOkButton");
         Assert.Equal(2, GlobalObject.gGetCostumeSuit[6]);
-        Assert.Equal(new[] { 2, 2 }, GlobalObject.gGetCostume[12..14]);
+        Assert.Equal(new[] { 2, 2 }, new[] { GlobalObject.gGetCostume[6], GlobalObject.gGetCostume[18] });
         Assert.Equal(70, GlobalObject.gGetHoshiNumberTotal);
         Do("wait 2.6");
         Assert.Contains("TutorialFirstGetCostume(Clone)", Show());

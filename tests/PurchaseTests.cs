@@ -37,7 +37,7 @@ public class PurchaseTests : GameTest
         Do("click ShopCosPopupMoneyButton");
         Assert.Contains("CommonMesText: Suit07を購入しました", Show());
         Assert.Equal(2, GlobalObject.gGetCostumeSuit[6]);
-        Assert.Equal(new[] { 2, 2 }, GlobalObject.gGetCostume[12..14]);
+        Assert.Equal(new[] { 2, 2 }, new[] { GlobalObject.gGetCostume[6], GlobalObject.gGetCostume[18] });
 
         Do("click CommonOkButton", "click MenuTitleButton", "click ListItem(Clone)#2");
         BillingStandIn.PayNextPurchase();

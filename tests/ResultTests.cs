@@ -33,7 +33,7 @@ public class ResultTests : StageTest
 
         Do("click HoshikuiGetWindowNext");
         Assert.Contains("CostumeGetWindow/CostumeName: Suit01", Show());
-        Assert.Equal(new[] { 2, 2 }, GlobalObject.gGetCostume[..2]);
+        Assert.Equal(new[] { 2, 2 }, new[] { GlobalObject.gGetCostume[0], GlobalObject.gGetCostume[12] });
         Do("click WearButton");
         Assert.Equal(0, GlobalObject.GetCostume());
         Do("click TakeBackButton");
