@@ -139,7 +139,7 @@ namespace Example
             return false;
         }
 
-        /// <summary>Calls a public method of the object's scripts, as animation events and SendMessage do.</summary>
+        /// <summary>Calls a public instance method of the object's scripts, as animation events and SendMessage do.</summary>
         string Send(string name, string method, string[] arguments)
         {
             var target = Active(name).FirstOrDefault();
@@ -147,7 +147,7 @@ namespace Example
             int count = 0;
             foreach (var script in target.GetComponents<MonoBehaviour>())
             {
-                var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == arguments.Length);
+                var m = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == arguments.Length);
                 if (m == null) continue;
                 var args = m.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 Act(() =>
@@ -157,7 +157,7 @@ namespace Example
                 });
                 count++;
             }
-            if (count == 0) return name + " has no public " + method;
+            if (count == 0) return name + " has no public instance method " + method;
             Frames();
             return "";
         }
