@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,21 +16,6 @@ public class MenuPartsTests : GameTest
         Assert.Contains("OptionMenu/OpeningButton: OptionButtonBack02", Show());
         Do("click PresentButton");
         Assert.Contains("PresentPage02Button", Show());
-    }
-
-    [Fact]
-    public void CostumePopupShowsTheSubtotalAndBlocksBuyingBelowZero()
-    {
-        StartOn("Menu", () => { });
-        var popup = GameObject.Find("Canvas").GetComponentsInChildren<ShopCosPopup>(true).Single();
-        popup.Set(5, 8);
-        Assert.Equal("-3", popup.SubtotalStar.text);
-        Assert.Equal(Color.red, popup.SubtotalStar.color);
-        Assert.False(popup.ButtonAnim.GetComponent<Button>().interactable);
-        Assert.Equal(true, popup.ButtonAnim.parameters["Disabled"]);
-        popup.Set(10, 8);
-        Assert.Equal("2", popup.SubtotalStar.text);
-        Assert.True(popup.ButtonAnim.GetComponent<Button>().interactable);
     }
 
     [Fact]

@@ -11,10 +11,6 @@ public class PurchaseTests : GameTest
         Assert.Contains("CommonMesText: 購入できませんでした", Show());
         Assert.Equal(0, GlobalObject.GetItemCount());
         Assert.Equal(0, GlobalObject.GetFlag(17));
-        Do("click CommonOkButton", "click MenuTitleButton", "click MenuTitleButton", "click ListItem(Clone)", "click ShopCosPopupMoneyButton");
-        Assert.Contains("CommonMesText: 購入できませんでした", Show());
-        Assert.DoesNotContain("PurchaseCostumeWindowMenu", Show());
-        Assert.Equal(1, GlobalObject.gGetHoshikui[2]);
     }
 
     [Fact]

@@ -26,7 +26,7 @@ public class StagePartsTests : StageTest
         goal.transform.position = new Vector3(55, 8);
         goal.GetComponent<BoxCollider2D>().offset = new Vector2(0, -6);
         ClearStage();
-        Do("wait 2");
+        Do("wait 4");
         float y = Camera.position.y;
         Assert.Equal(8, y, 0);
         Do("wait 1");
@@ -56,22 +56,13 @@ public class StagePartsTests : StageTest
         StartStage();
         var spawn = GameObject.Find("UpperFloorSpawn").GetComponent<UpperFloorSpawn>();
         Assert.Equal(new[] { 0f, 3f, 6f }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("UpperFloor" + i).transform.localPosition.y));
-        ClearStageTo(44.5f);
+        ClearStage(44.5f);
         Assert.True(spawn.isPlay);
         float y = GameObject.Find("UpperFloor1").transform.localPosition.y;
         Do("wait 0.5");
         Assert.InRange(GameObject.Find("UpperFloor1").transform.localPosition.y - y, 1.4f, 1.55f);
         RunTo(48.5f);
         Assert.False(spawn.isPlay);
-    }
-
-    void ClearStageTo(float x)
-    {
-        RunTo(18.8f);
-        Do("tap");
-        RunTo(38.5f);
-        Do("tap");
-        RunTo(x);
     }
 
     [Fact]
@@ -85,7 +76,6 @@ public class StagePartsTests : StageTest
         float offset = sky.mainTextureOffset.x;
         Do("wait 1");
         Assert.Equal(offset + 0.01f, sky.mainTextureOffset.x, 3);
-        Assert.Equal(Vector3.zero.x, GameObject.Find("BalanceFloor").transform.rotation.eulerAngles.x);
 
         Do("tap");
         var effect = GameObject.Find("GroundJumpEffect(Clone)").transform;

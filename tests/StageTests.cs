@@ -25,15 +25,14 @@ public abstract class StageTest : GameTest
         Do("click ListItem(Clone)", "click StageButton" + stage, "wait 1.1", "wait 4.6");
     }
 
-    /// <summary>Jumps the pit and the Stumble block and runs into the goal, then waits for the result.</summary>
-    protected void ClearStage()
+    /// <summary>Jumps the pit and the Stumble block and runs on to x, by default into the goal.</summary>
+    protected void ClearStage(float x = 56)
     {
         RunTo(18.8f);
         Do("tap");
         RunTo(38.5f);
         Do("tap");
-        RunTo(56);
-        Do("wait 2");
+        RunTo(x);
     }
 }
 

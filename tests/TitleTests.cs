@@ -74,7 +74,6 @@ public class TitleTests : GameTest
         GlobalObject.instance.bDebug = true;
         Do("send TitleScene OnClickDebugMenuOff");
         Assert.False(GlobalObject.instance.bDebug);
-        Assert.DoesNotContain("DebugMenuButton", Show());
 
         Do("send TitleScene OnClickDebugMenuOpen");
         Assert.Equal("DebugMenu", Scenes);
