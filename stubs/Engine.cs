@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        public static float FrameStep = 1f / 60f;
+        public const float FrameStep = 1f / 60f;
         public const float FixedStep = 0.02f;
         /// <summary>Exceptions thrown by scripts and load errors, printed and kept as the engine's console does.</summary>
         public static readonly List<string> Errors = new List<string>();

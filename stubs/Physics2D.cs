@@ -35,7 +35,6 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point;
-        public Vector2 normal;
     }
 
     public class Collision2D
@@ -48,8 +47,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
     }
 
     public struct LayerMask
@@ -145,7 +142,7 @@ namespace UnityEngine
                         }
                         nowTouching.Add(pair);
                         var message = touching.Contains(pair) ? "OnCollisionStay2D" : "OnCollisionEnter2D";
-                        var contacts = new[] { new ContactPoint2D { point = point, normal = normal } };
+                        var contacts = new[] { new ContactPoint2D { point = point } };
                         events.Add((own.gameObject, message, new Collision2D { gameObject = other.gameObject, collider = other, contacts = contacts }));
                         events.Add((other.gameObject, message, new Collision2D { gameObject = own.gameObject, collider = own, contacts = contacts }));
                     }
@@ -230,7 +227,7 @@ namespace UnityEngine
                 float? at = s.circle ? RayCircle(origin, dir, s) : RayBox(origin, dir, s);
                 if (at == null || at > best) continue;
                 best = at.Value;
-                hit = new RaycastHit2D { collider = c, point = origin + dir * best, distance = best };
+                hit = new RaycastHit2D { collider = c };
             }
             return hit;
         }

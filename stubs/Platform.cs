@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float deltaTime => Engine.inFixed ? Engine.FixedStep : Engine.FrameStep;
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public static class Input
     {

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+    public enum ProductType { Consumable }
+    public enum InitializationFailureReason { }
     public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
