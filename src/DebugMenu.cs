@@ -152,6 +152,15 @@ public class DebugMenu : MonoBehaviour
         GlobalObject.gStamina = GlobalObject.gStaminaMax = 7;
         GlobalObject.ResetStaminaRecoveryTime();
 
+        // Hidden panels return no buttons, so every panel is shown while its colours are redrawn
+        // and the current mode hides the others again afterwards.
+        AreaSettingMenu.SetActive(true);
+        StageSettingMenu.SetActive(true);
+        CharacterSettingMenu.SetActive(true);
+        CostumeSettingMenu.SetActive(true);
+        CostumeSuitSettingMenu.SetActive(true);
+        FlagsSettingMenu.SetActive(true);
+
         UpdateAreaMenu();
         UpdateStageMenu();
         UpdateCharacterMenu();
@@ -160,6 +169,7 @@ public class DebugMenu : MonoBehaviour
         UpdateTimeDayMenu();
 
         UpdateFlagsMenu();
+        ChangeMenuVisuble(DebugMode);
     }
 
     void UpdateAreaMenu()

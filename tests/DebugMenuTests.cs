@@ -34,6 +34,9 @@ public class DebugMenuTests : GameTest
         Assert.Equal(0, GlobalObject.GetFlag(5));
         Assert.Equal(0, GlobalObject.gArea[1]);
         Assert.Equal(7, GlobalObject.gStamina);
+        Assert.DoesNotContain("AreaSettingMenu", Show());
+        Do("click AreaStageButton");
+        Assert.Contains("AreaSettingMenu/Area02: interactable " + Grey, Show());
 
         Do("click CloseButton");
         Assert.Equal("Title", Scenes);
