@@ -640,6 +640,8 @@ public class GlobalObject : MonoBehaviour {
 		}
 
 		gApplicationTotalRunnningTime	+= gApplicationRunningTime;
+		gApplicationBeginTime	+= gApplicationRunningTime;	// 加算済みの時間は次のセーブで数えない
+		gApplicationRunningTime	= 0;
 		writer.Write(gApplicationTotalRunnningTime);
 		writer.Write(gApplicationDailyBonusTime);
 		writer.Write(gApplicationStartTime);

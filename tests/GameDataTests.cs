@@ -37,6 +37,19 @@ public class GameDataRuleTests : GameTest
     }
 
     [Fact]
+    public void EachSaveAddsOnlyThePlayTimeSinceTheLastSave()
+    {
+        Host.Start(null);
+        GlobalObject.SetAdditionalTime(60 * 60000);
+        Engine.RunFrame();
+        GlobalObject.SaveGameData();
+        GlobalObject.SaveGameData();
+
+        Host.Start(null);
+        Assert.InRange(GlobalObject.gApplicationTotalRunnningTime, 60 * 60000, 61 * 60000);
+    }
+
+    [Fact]
     public void LoadingMarksNotImplementedEntriesAgainAndGrantsCostumesForClearedStages()
     {
         Host.Start(null);
