@@ -51,6 +51,7 @@ public class SoundManager : MonoBehaviour
 		// Out-of-range numbers are ignored. The global volume is clamped to 0..1 and written back.
 		if( no < 0 || bgmNum <= no )		return;
 
+		StopBGM();
 		bgmNowPlaying	= no;
 		if( GlobalObject.gBGMVolume < 0 )		GlobalObject.gBGMVolume = 0;
 		else if( GlobalObject.gBGMVolume > 1 )	GlobalObject.gBGMVolume = 1;

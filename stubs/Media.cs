@@ -64,10 +64,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         [System.NonSerialized] public int playCount;
+        [System.NonSerialized] bool playing;
 
-        public void Play() => playCount++;
+        public bool isPlaying => playing;
+        public void Play() { playCount++; playing = true; }
         public void PlayOneShot(AudioClip oneShot) => playCount++;
-        public void Stop() { }
+        public void Stop() => playing = false;
     }
 
     public class ParticleSystem : Component

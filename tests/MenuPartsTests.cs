@@ -56,5 +56,10 @@ public class MenuPartsTests : GameTest
         SoundManager.instance.PlaySE(-1);
         SoundManager.instance.PlaySE(2);
         Assert.Equal(plays + 1, Find<AudioSource>("SoundManager/SE2").playCount);
+
+        SoundManager.instance.PlayBGM(2);
+        Assert.False(Find<AudioSource>("SoundManager/BGM0").isPlaying);
+        SoundManager.instance.StopBGM();
+        Assert.False(Find<AudioSource>("SoundManager/BGM2").isPlaying);
     }
 }
