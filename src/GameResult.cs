@@ -349,9 +349,8 @@ public class GameResult : MonoBehaviour
             GlobalObject.SetFlag (10, 1); // このゲームスタート後、最初のゲーム終了
         }
 
-        // Saves after every change above, including reward flags and gArea. The bonus stars,
-        // character and costume state written later in ChangeResultDisplay are not saved by this
-        // call for rewards shown after the first.
+        // Saves after every change above, including reward flags and gArea. The rewards that
+        // ChangeResultDisplay grants after the first are saved as OnClickGotoAreaSelect reaches them.
         GlobalObject.SaveGameData ();
     }
 
@@ -409,6 +408,7 @@ public class GameResult : MonoBehaviour
         // もう一度ゲーム結果画面を表示する
         SoundManager.instance.PlaySE(0); // SE
         resultState = ChangeResultDisplay ();
+        GlobalObject.SaveGameData ();
         if (resultState == EGameResultState.eResult) {
             int selectArea = GlobalObject.gSelectedArea-1;
             int selectStage = GlobalObject.gSelectedStage-1;

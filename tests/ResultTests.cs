@@ -72,6 +72,9 @@ public class ResultTests : StageTest
         Do("click HoshiGetWindowNext", "wait 2.1");
         Assert.Contains("ResultWindow/ScoreText: " + GlobalObject.GetHoshiNumber(), Show());
         Assert.Contains("ResultWindow/HighScoreText: 6", Show());
+
+        Host.Start(null);
+        Assert.Equal(before + 100, GlobalObject.gGetHoshiNumberTotal);
     }
 
     [Fact]
