@@ -117,15 +117,15 @@ namespace Example
         static T Find<T>(string name) where T : Component =>
             Active(name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
-        /// <summary>A drag that starts on the named button, over the scroll view whose content holds it.</summary>
+        /// <summary>A drag that starts on the named object (a button or a part of one), over the scroll view whose content holds it.</summary>
         string Drag(string name, float pixels)
         {
-            var button = Find<Button>(name);
-            if (button == null) return "no active button " + name;
+            var start = Active(name).FirstOrDefault();
+            if (start == null) return "no active object " + name;
             var scroll = Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ScrollRect>())
-                .FirstOrDefault(s => s != null && s.content && IsUnder(button.transform, s.content));
+                .FirstOrDefault(s => s != null && s.content && IsUnder(start.transform, s.content));
             if (scroll == null) return name + " is not in a scroll view";
-            var data = new PointerEventData { pointerPressRaycast = new RaycastResult { gameObject = button.gameObject } };
+            var data = new PointerEventData { pointerPressRaycast = new RaycastResult { gameObject = start } };
             Act(() => scroll.OnBeginDrag(data));
             data.position = new Vector2(pixels, 0);
             Act(() => scroll.OnEndDrag(data));

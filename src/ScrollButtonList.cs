@@ -26,7 +26,9 @@ public class ScrollButtonList : ScrollRect
         // clicked even though the scroll took the press.
         if (dis < MAX_DISTANCE )
         {
-            Button btn = eventData.pointerPressRaycast.gameObject.GetComponent<Button>();
+            // The press may land on a part of the button, such as its label, or on nothing.
+            GameObject pressed = eventData.pointerPressRaycast.gameObject;
+            Button btn = pressed != null ? pressed.GetComponentInParent<Button>() : null;
 
             if (btn != null && btn.interactable)
             {

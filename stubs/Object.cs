@@ -106,6 +106,14 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
+        /// <summary>The first T on the object or its ancestors, nearest first, among active objects.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found) return found;
+            return default;
+        }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class AreaSelectTests : GameTest
@@ -30,6 +31,12 @@ public class AreaSelectTests : GameTest
 
         Do("drag ListItem(Clone)#3 120");
         Assert.Equal(MenuControl.EMenuMode.eMenuModeAreaSelect, Find<MenuControl>("MenuControl").MenuMode);
+        var list = Find<ScrollButtonList>("AreaSelect");
+        list.OnBeginDrag(new PointerEventData());
+        list.OnEndDrag(new PointerEventData());
+        Do("drag AreaName#2 30");
+        Assert.Equal(2, GlobalObject.gSelectedArea);
+        Do("click AreaButton");
         Do("drag ListItem(Clone)#3 30");
         Assert.Equal(3, GlobalObject.gSelectedArea);
         Assert.Contains("MenuTitleButton/Text: エリア3:Area03", Show());
