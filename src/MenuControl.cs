@@ -834,7 +834,7 @@ public class MenuControl : MonoBehaviour
 		// お気に入りマーク
 		index = topIndex;
 		foreach( Image list in ListIconImage ) {
-			if( list.name == "MyFavaridStar" ) {
+			if( index < GlobalObject.gHoshikuiKindMax && list.name == "MyFavaridStar" ) {
 				while( GlobalObject.gGetHoshikui[index] == -1 ) {
 					index++;
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
@@ -859,7 +859,7 @@ public class MenuControl : MonoBehaviour
 		Text[] txts = ButtonListMenu.GetComponentsInChildren<Text>();
 		index = topIndex;
 		foreach( Text list in txts ) {
-			if( list.name == "CharaName" ) {
+			if( index < GlobalObject.gHoshikuiKindMax && list.name == "CharaName" ) {
 				while( GlobalObject.gGetHoshikui[index] == -1 ) {
 					index++;
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
@@ -2100,7 +2100,7 @@ public class MenuControl : MonoBehaviour
 		PurchaseCostumeWindowMenu.SetActive(false);
 		
 		// 解放して★を減らす
-		if( n > 0 ) {
+		if( n >= 0 ) {
 			GlobalObject.gGetHoshikui[n] = 2;			
 			// ★を減する
 			GlobalObject.gGetHoshiNumberTotal -= HoshikuiHoshiCost;

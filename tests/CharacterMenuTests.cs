@@ -59,6 +59,12 @@ public class CharacterMenuTests : GameTest
         Assert.Contains("CharInfoNameText: Chara01", Show());
         Do("click PrevArrow2");
         Assert.Contains("CharInfoNameText: Chara19", Show());
+
+        GlobalObject.gGetHoshikui[19] = 3;
+        Do("click CharaButton", "click CharacterSelectButton", "click NextArrow");
+        Assert.Contains("ListButton5/CharaName: Chara20", Show());
+        Assert.Contains("ListButton5/MyFavaridStar: FavouriteStar", Show());
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
