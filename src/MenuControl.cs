@@ -2220,7 +2220,7 @@ public class MenuControl : MonoBehaviour
 				part[1] = GlobalObject.instance.CostumeSuitItem2[n];	// 胴
 				part[2] = GlobalObject.instance.CostumeSuitItem3[n];	// 足
 				// 足が存在しない場合は非表示
-				if( part[1] == -1 ) {
+				if( part[2] == -1 ) {
 					shopCostumeSuitFooter.gameObject.SetActive(false);
 				}
 				else {
@@ -2435,6 +2435,7 @@ public class MenuControl : MonoBehaviour
 
 		// コモンウィンドウ削除
 		if( CommonWindowInst != null ) {
+			IsCommonWindow = false;
 			Destroy(CommonWindowInst.gameObject);
 		}
 		
@@ -2571,6 +2572,7 @@ public class MenuControl : MonoBehaviour
 
 		// コモンウィンドウ削除
 		if( CommonWindowInst != null ) {
+			IsCommonWindow = false;
 			Destroy(CommonWindowInst.gameObject);
 		}
 		
@@ -3046,6 +3048,7 @@ public class MenuControl : MonoBehaviour
 
 		// コモンウィンドウ削除
 		if( CommonWindowInst != null ) {
+			IsCommonWindow = false;
 			Destroy(CommonWindowInst.gameObject);
 		}
 		
