@@ -373,7 +373,7 @@ public class Player : MonoBehaviour
 				JumpEffectIsPlay = true;
 			}
 		}
-		else if (JumpEffectIsPlay) {
+		else if (gameState != EGameState.eJumpUp && gameState != EGameState.eHighJumpUp && gameState != EGameState.eJumpDown) {
 			ParticleSystem.EmissionModule p = jumpEffect.emission;
 			ParticleSystem.MinMaxCurve c = new ParticleSystem.MinMaxCurve (0f);
 			p.rate = c;
@@ -435,8 +435,7 @@ public class Player : MonoBehaviour
 			RaycastHit2D hit = Physics2D.Raycast (transform.position, Vector2.down, 0.3f, groundLayerMask);
 			if (hit.collider == null) {
 				// FallCount must exceed FALL_COUNT_LIMIT on consecutive physics steps with no
-				// ground under the 0.3 ray before the fall starts; it is not reset when ground is
-				// hit.
+				// ground under the 0.3 ray before the fall starts; ground under the ray resets it.
 				if (FallCount > FALL_COUNT_LIMIT) {
 					gameState = EGameState.eJumpDown;
 					anim.SetFloat ("JumpSpeed", rb2D.velocity.y);
@@ -445,6 +444,9 @@ public class Player : MonoBehaviour
 					FallCount = 0;
 				}
 				FallCount++;
+			}
+			else {
+				FallCount = 0;
 			}
 		}
 
@@ -815,6 +817,7 @@ public class Player : MonoBehaviour
 							rb2D.velocity = new Vector2(speed * stumblePowerX * -direction, Mathf.Abs(speed) * stumblePowerY);
 							anim.SetTrigger("DamageTrigger");
 							loseHoshi();
+							knockBackTime = Time.time;
 							Debug.Log("EXKnockBack!!　" + Time.time);
 							break;
 						}
