@@ -43,8 +43,8 @@ public class EventPageScroll : MonoBehaviour {
             if (TouchCount < EventTextStr.Length -1)
             {
                 TouchCount++;
-                StartCoroutine(ScrollPlay());
                 isPlay = false;
+                StartCoroutine(ScrollPlay());
             }
             else if(nextScene != null)
             {

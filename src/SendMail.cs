@@ -8,9 +8,9 @@ public class SendMail : MonoBehaviour {
 
 	public void sendMail(){
 		// Subject and body are URL-escaped so spaces and non-ASCII text survive inside the mailto
-		// link.
-		string escapedBody = WWW.EscapeURL (body);
-		string escapedSubject = WWW.EscapeURL (subject);
+		// link; a mailto link reads "+" as itself, so spaces are written as %20.
+		string escapedBody = WWW.EscapeURL (body).Replace ("+", "%20");
+		string escapedSubject = WWW.EscapeURL (subject).Replace ("+", "%20");
 		Application.OpenURL ("mailto:" + email + "?subject=" + escapedSubject + "&body=" + escapedBody);
 	}
 }

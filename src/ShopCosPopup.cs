@@ -27,8 +27,8 @@ public class ShopCosPopup : MonoBehaviour {
         }
         else
         {
-            // This branch sets the button back to interactable but leaves the red colour and the
-            // Disabled trigger as they were.
+            SubtotalStar.color = Color.white;
+            ButtonAnim.SetTrigger("Normal");
             ButtonAnim.transform.GetComponent<Button>().interactable = true;
         }
     }
