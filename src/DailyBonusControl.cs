@@ -13,8 +13,7 @@ public class DailyBonusControl : MonoBehaviour {
 	//---------------------------
 	void Start () {
 
-		var clone = Instantiate(DailyBonus) as RectTransform;	//デイリーボーナスパネル（UI）を複製
-		DailyBonusInst = clone;
+		DailyBonusInst = Instantiate(DailyBonus);	//デイリーボーナスパネル（UI）を複製
 		DailyBonusInst.SetParent(CanvasRoot, false);					//デイリーボーナスパネルをキャンパス下に配置
 
 		DailyBonusInst.gameObject.SetActive(false);

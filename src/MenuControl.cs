@@ -239,22 +239,22 @@ public class MenuControl : MonoBehaviour
 		MenuList = ItemMenu.GetComponentsInChildren<RectTransform>();
 
 		// クレジットメニューインスタンス化
-		CreditsMenuInst = (RectTransform)Instantiate(CreditMenu);
+		CreditsMenuInst = Instantiate(CreditMenu);
 		CreditsMenuInst.SetParent(MenuContentRoot, false);
 		CreditsMenuInst.gameObject.SetActive(false);
 		
 		// おしらせメニューインスタンス化
-		NewsMenuInst = (RectTransform)Instantiate(NewsMenu);
+		NewsMenuInst = Instantiate(NewsMenu);
 		NewsMenuInst.SetParent(MenuContentRoot, false);
 		NewsMenuInst.gameObject.SetActive(false);
 
 		// 特商法メニューインスタンス化
-		TradeLawMenuInst = (RectTransform)Instantiate(TradeLawMenu);
+		TradeLawMenuInst = Instantiate(TradeLawMenu);
 		TradeLawMenuInst.SetParent(MenuContentRoot, false);
 		TradeLawMenuInst.gameObject.SetActive(false);
 
 		// 通知設定
-		PushNoticeMenuInst = (RectTransform)Instantiate(PushNoticeMenu);
+		PushNoticeMenuInst = Instantiate(PushNoticeMenu);
 		PushNoticeMenuInst.SetParent(MenuContentRoot, false);
 		Button PushNoticeSaveButton = PushNoticeMenuInst.GetComponentInChildren<Button>();
 		// The save action is tied to the first Button found in the notice menu.
@@ -264,7 +264,7 @@ public class MenuControl : MonoBehaviour
 		PushNoticeMenuInst.gameObject.SetActive(false);
 
 		// プレゼントメニューインスタンス化
-		ClearPresentMenuInst = (RectTransform)Instantiate(ClearPresentMenu);
+		ClearPresentMenuInst = Instantiate(ClearPresentMenu);
 		ClearPresentMenuInst.SetParent(MenuContentRoot, false);
 		ClearPresentMenuInst.gameObject.SetActive(false);
 		
@@ -501,10 +501,10 @@ public class MenuControl : MonoBehaviour
 			// Slot 7 uses the no-area node and opens the not-implemented window instead of a stage
 			// list.
 			if ( i == 7 ) {
-				node = (RectTransform)Instantiate(ScollItemNoAreaNode);
+				node = Instantiate(ScollItemNoAreaNode);
 			}
 			else {
-				node = (RectTransform)Instantiate(ScollItemNode);
+				node = Instantiate(ScollItemNode);
 			}
 			node.SetParent(MenuContent, false);			
 			
@@ -606,7 +606,7 @@ public class MenuControl : MonoBehaviour
 
 		// チュートリアル
 		if( GlobalObject.GetFlag(5) == 0 ) {
-			TutorialAreaSelectionInst = (RectTransform)Instantiate(TutorialAreaSelection);
+			TutorialAreaSelectionInst = Instantiate(TutorialAreaSelection);
 			TutorialAreaSelectionInst.SetParent(CanvasRoot, false);
 			TutorialAreaSelectionInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(5, 1);
@@ -1277,7 +1277,7 @@ public class MenuControl : MonoBehaviour
 				continue;
 			}
 			// リストの追加
-			RectTransform node = (RectTransform)Instantiate(ScollItemNode);
+			RectTransform node = Instantiate(ScollItemNode);
 			node.SetParent(MenuContent, false);
 
 			RectTransform[] list = node.GetComponentsInChildren<RectTransform>();
@@ -1321,7 +1321,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(3) == 0 && GlobalObject.GetItemCount() > 0 ) {
-			TutorialFirstItemInst = (RectTransform)Instantiate(TutorialFirstItem);
+			TutorialFirstItemInst = Instantiate(TutorialFirstItem);
 			TutorialFirstItemInst.SetParent(CanvasRoot, false);
 			TutorialFirstItemInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(3, 1);
@@ -1545,7 +1545,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(4) == 0 ) {
-			TutorialFirstShopInst = (RectTransform)Instantiate(TutorialFirstShop);
+			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(4, 1);
@@ -1612,7 +1612,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(4) == 0 ) {
-			TutorialFirstShopInst = (RectTransform)Instantiate(TutorialFirstShop);
+			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(4, 1);
@@ -1636,7 +1636,7 @@ public class MenuControl : MonoBehaviour
 				continue;
 			}
 			// リストの追加
-			RectTransform node = (RectTransform)Instantiate(ScollItemNode);
+			RectTransform node = Instantiate(ScollItemNode);
 			node.SetParent(MenuContent, false);
 
 			RectTransform[] list = node.GetComponentsInChildren<RectTransform>();
@@ -1750,7 +1750,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(4) == 0 ) {
-			TutorialFirstShopInst = (RectTransform)Instantiate(TutorialFirstShop);
+			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(4, 1);
@@ -1789,7 +1789,7 @@ public class MenuControl : MonoBehaviour
 				continue;
 			}
 			// リストの追加
-			RectTransform node = (RectTransform)Instantiate(ScollItemNode);
+			RectTransform node = Instantiate(ScollItemNode);
 			node.SetParent(MenuContent, false);
 
 			RectTransform[] list = node.GetComponentsInChildren<RectTransform>();
@@ -1905,7 +1905,7 @@ public class MenuControl : MonoBehaviour
 
 		// チュートリアル
 		if( GlobalObject.GetFlag(4) == 0 ) {
-			TutorialFirstShopInst = (RectTransform)Instantiate(TutorialFirstShop);
+			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(4, 1);
@@ -1929,7 +1929,7 @@ public class MenuControl : MonoBehaviour
 				continue;
 			}
 			// リストの追加
-			RectTransform node = (RectTransform)Instantiate(ScollItemNode);
+			RectTransform node = Instantiate(ScollItemNode);
 			node.SetParent(MenuContent, false);
 
 			RectTransform[] list = node.GetComponentsInChildren<RectTransform>();
@@ -2371,7 +2371,7 @@ public class MenuControl : MonoBehaviour
 		}
 		
 		// 情報更新
-		CommonWindowInst = (RectTransform)Instantiate(CommonWindow);
+		CommonWindowInst = Instantiate(CommonWindow);
 		CommonWindowInst.SetParent(CanvasRoot, false);
 
 		Text[] txts = CommonWindowInst.GetComponentsInChildren<Text>();
@@ -3172,10 +3172,10 @@ public class MenuControl : MonoBehaviour
 		// Areas 1 to 5 each have their own stage layout prefab. Area 6 and above all use the sixth
 		// layout.
 		if( area < 6 ) {
-			StageSelectMenuInst = (RectTransform)Instantiate(StageSelectArea[area-1]);
+			StageSelectMenuInst = Instantiate(StageSelectArea[area-1]);
 		}
 		else {
-			StageSelectMenuInst = (RectTransform)Instantiate(StageSelectArea[5]);
+			StageSelectMenuInst = Instantiate(StageSelectArea[5]);
 		}
 		StageSelectMenuInst.SetParent(MenuContentRoot, false);
 		StageSelectMenuInst.gameObject.SetActive(true);
@@ -3251,7 +3251,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(6) == 0 ) {
-			TutorialStageSelection1Inst = (RectTransform)Instantiate(TutorialStageSelection1);
+			TutorialStageSelection1Inst = Instantiate(TutorialStageSelection1);
 			TutorialStageSelection1Inst.SetParent(CanvasRoot, false);
 			TutorialStageSelection1Inst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(6, 1);
@@ -3262,7 +3262,7 @@ public class MenuControl : MonoBehaviour
 	public void OnClickGoNoAreaSelect()
 	{
 		SoundManager.instance.PlaySE(0);
-		NoImplementedWindowInst = (RectTransform)Instantiate(NoImplementedWindow);
+		NoImplementedWindowInst = Instantiate(NoImplementedWindow);
 		NoImplementedWindowInst.SetParent(CanvasRoot, false);
 		
 		NoImplementedWindowButton = NoImplementedWindowInst.GetComponentInChildren<Button>();
@@ -3702,7 +3702,7 @@ public class MenuControl : MonoBehaviour
 		// not start and the out-of-stamina window opens instead.
 		if( GlobalObject.GainStamina(0) <= 0 ) {
 			// スタミナ不足のウィンドウを開く
-			StaminaOutWindowInst = (RectTransform)Instantiate(StaminaOutWindow);
+			StaminaOutWindowInst = Instantiate(StaminaOutWindow);
 			StaminaOutWindowInst.SetParent(CanvasRoot, false);		
 
 			Button[] btns = StaminaOutWindowInst.GetComponentsInChildren<Button>();
@@ -3816,7 +3816,7 @@ public class MenuControl : MonoBehaviour
 		
 		// チュートリアル
 		if( GlobalObject.GetFlag(6) == 2 && GlobalObject.GetFlag(7) == 0 ) {
-			TutorialStageSelection2Inst = (RectTransform)Instantiate(TutorialStageSelection2);
+			TutorialStageSelection2Inst = Instantiate(TutorialStageSelection2);
 			TutorialStageSelection2Inst.SetParent(CanvasRoot, false);
 			TutorialStageSelection2Inst.gameObject.SetActive(true);
 			GlobalObject.SetFlag(7, 1);
@@ -3860,7 +3860,7 @@ public class MenuControl : MonoBehaviour
 	{
 
 		yield return new WaitForSeconds(2.5f);
-		RectTransform obj = (RectTransform)Instantiate(CommonWindow);
+		RectTransform obj = Instantiate(CommonWindow);
 		CommonWindowInst = obj;
 		CommonWindowInst.SetParent(CanvasRoot, false);
 
@@ -3887,7 +3887,7 @@ public class MenuControl : MonoBehaviour
 		while( IsCommonWindow ) {
 			yield return null;
 		}
-		RectTransform gobj = (RectTransform)Instantiate(TutorialFirstGetHoshikui);
+		RectTransform gobj = Instantiate(TutorialFirstGetHoshikui);
 		TutorialFirstGetHoshikuiInst = gobj;
 		TutorialFirstGetHoshikuiInst.SetParent(CanvasRoot, false);
 		TutorialFirstGetHoshikuiInst.gameObject.SetActive(true);
@@ -3902,7 +3902,7 @@ public class MenuControl : MonoBehaviour
 		while( IsCommonWindow ) {
 			yield return null;
 		}
-		RectTransform gobj = (RectTransform)Instantiate(TutorialFirstGetCostume);
+		RectTransform gobj = Instantiate(TutorialFirstGetCostume);
 		TutorialFirstGetCostumeInst = gobj;
 		TutorialFirstGetCostumeInst.SetParent(CanvasRoot, false);
 		TutorialFirstGetCostumeInst.gameObject.SetActive(true);

@@ -498,10 +498,10 @@ public class Player : MonoBehaviour
 			                                   || gameState == EGameState.eJumpUp
 			                                   || gameState == EGameState.eJumpDown)) {
 			if (gameState == EGameState.eMove || gameState == EGameState.eWait) {
-				GameObject je = (GameObject)Instantiate(GroundJumpEffect);
+				GameObject je = Instantiate(GroundJumpEffect);
 				je.transform.position = transform.position;
 			} else {
-				GameObject je = (GameObject)Instantiate(FloatJumpEffect);
+				GameObject je = Instantiate(FloatJumpEffect);
 				je.transform.position = transform.position;
 			}
 			if (gameState == EGameState.eMove || gameState == EGameState.eWait) {
@@ -587,7 +587,7 @@ public class Player : MonoBehaviour
 			hoshiGetNum.text = hoshiGetNumber.ToString ();
 			sound02.PlayOneShot(sound02.clip);
 			GlobalObject.SetHoshiNumber(hoshiGetNumber);
-			GameObject i = (GameObject)Instantiate(hoshiLoseEffect);
+			GameObject i = Instantiate(hoshiLoseEffect);
 			i.transform.position = transform.position + new Vector3(0f, 0.5f, 0f);
 			Rigidbody2D i_rb2D = i.GetComponent<Rigidbody2D>();
 			i_rb2D.velocity = new Vector2(2.89f * -direction, 9.33f);
@@ -927,7 +927,7 @@ public class Player : MonoBehaviour
 
 		int stageCnt = (GlobalObject.gSelectedArea - 1) * GlobalObject.gStageNum + GlobalObject.gSelectedStage - 1;
 		// A forced full clear sets the star count to exactly the stage's passing mark.
-		hoshiGetNumber = (int)GlobalObject.instance.StagePassingMark [stageCnt];
+		hoshiGetNumber = GlobalObject.instance.StagePassingMark [stageCnt];
 		GlobalObject.SetHoshiNumber(hoshiGetNumber);
 		GlobalObject.gGetHoshiNumberTotal += hoshiGetNumber;
 		GlobalObject.gPlayingTimes++;
