@@ -18,13 +18,13 @@ public class CloseWindow : MonoBehaviour {
 		SoundManager.instance.PlaySE (0);
 		// func values other than 1 to 3 set no flag but still close the window.
 		if (func == 1) {
-			GlobalObject.SetFlag (6, 2);
+			GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1, 2);
 		}
 		if (func == 2) {
-			GlobalObject.SetFlag (1, 3);
+			GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstAction1, 3);
 		}
 		if (func == 3) {
-			GlobalObject.SetFlag (2, 3);
+			GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstAction2, 3);
 		}
 		Destroy (gameObject);
 	}

@@ -30,7 +30,7 @@ public class DailyBonusControl : MonoBehaviour {
 	
 		//ログインボーナス発生
 		var serverTimeDay = (uint)((GlobalObject.GetTime()-(60*60*3*1000)) / 1000 / 60 / 60 / 24);	//一日を3時開始に
-		uint loginTimeDay = (uint)GlobalObject.GetFlag (15);
+		uint loginTimeDay = (uint)GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1);
 		// Strictly later only, so a clock set back grants nothing.
 		if (serverTimeDay > loginTimeDay) {
 			//ログイン日付更新、ボーナス通知
@@ -38,7 +38,7 @@ public class DailyBonusControl : MonoBehaviour {
 			DailyBonusInst.gameObject.SetActive (true);
 		
 			//フラグ取得
-			var dailyBonusDay = GlobalObject.GetFlag (16);		//連続日数取得
+			var dailyBonusDay = GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2);		//連続日数取得
 			int dailyBonusHoshiTotal = 0;
 			int dailyBonusKonpeitoTotal = 0;
 
@@ -86,8 +86,8 @@ public class DailyBonusControl : MonoBehaviour {
 			}
 
 			//ログイン日付更新
-			GlobalObject.SetFlag (15, (int)serverTimeDay);
-			GlobalObject.SetFlag (16, dailyBonusDay);	
+			GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1, (int)serverTimeDay);
+			GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2, dailyBonusDay);	
 			GlobalObject.SaveGameData ();
 		}
 	}

@@ -352,8 +352,8 @@ public class DebugMenu : MonoBehaviour
         // days plus 2 hours is 223200000, which gives 212400000 / 86400000 = day 2.
         UInt32 t = ((UInt32)((GlobalObject.GetTime() - 10800000l) / 86400000l)); // 経過日数を取得(3時間戻してから計算)
         // Shows flag 15 next to the day number computed above, so the two can be compared.
-        DailyBonusDay.text = "デイリー日 " + (GlobalObject.GetFlag(15)).ToString() + "/" + t.ToString();
-        DailyBonusContinue.text = "デイリー連続 " + (GlobalObject.GetFlag(16)).ToString();
+        DailyBonusDay.text = "デイリー日 " + (GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1)).ToString() + "/" + t.ToString();
+        DailyBonusContinue.text = "デイリー連続 " + (GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2)).ToString();
     }
 
     void UpdateFlagsMenu()

@@ -49,7 +49,7 @@ public class EventPageScroll : MonoBehaviour {
             else if(nextScene != null)
             {
                 // Flag 0 equal to 2 makes the next scene open on the option menu.
-                if (GlobalObject.GetFlag(0) == 2)
+                if (GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagOP) == 2)
                 {
                     GlobalObject.gGameScene =
                         MenuControl.EMenuMode.eMenuModeOptionMenu;

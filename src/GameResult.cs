@@ -259,7 +259,7 @@ public class GameResult : MonoBehaviour
                 Debug.Log("Area Release Check2");
                 // The value stored is the next area's 1-based number, because gSelectedArea is
                 // already 1-based.
-                GlobalObject.SetFlag (13, GlobalObject.gSelectedArea + 1); // 「isExtra… 次エリア解放演出フラグ」セットする
+                GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease, GlobalObject.gSelectedArea + 1); // 「isExtra… 次エリア解放演出フラグ」セットする
             }
             GlobalObject.gArea [selectArea] = selectAreaCleardNum;
 
@@ -288,7 +288,7 @@ public class GameResult : MonoBehaviour
         }
 
         // エリア1でプレゼントアイテムの入手
-        if (selectArea == 0 && selectAreaCleardNum >= 4 && GlobalObject.GetFlag(14)==0) {
+        if (selectArea == 0 && selectAreaCleardNum >= 4 && GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGiftArea1)==0) {
             // Gift item IDs are 1-based; the name lookup and AddItem both subtract 1. Flag 14 is
             // set only once the item is actually granted in ChangeResultDisplay.
             getGiftItemKind = 6; // アイテムIDはProfileItemUseのDB参考
@@ -329,13 +329,13 @@ public class GameResult : MonoBehaviour
         getClear6Present = 0;
         // Flags 20 and 21 are set as soon as the present is queued, so leaving before the window
         // is shown still counts it as given.
-        if (GlobalObject.GetFlag (20) == 0 && areaCleardNum == 6) {
+        if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent1) == 0 && areaCleardNum == 6) {
             getClear6Present = 1;
-            GlobalObject.SetFlag (20, 1);
+            GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent1, 1);
         }
-        if (GlobalObject.GetFlag (21) == 0 && perfectCleardNum == 6) {
+        if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2) == 0 && perfectCleardNum == 6) {
             getClear6Present = 2;
-            GlobalObject.SetFlag (21, 1);
+            GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2, 1);
         }
 
         resultState = ChangeResultDisplay ();
@@ -345,8 +345,8 @@ public class GameResult : MonoBehaviour
             resultAnimation.Setup (GlobalObject.instance.StagePassingMark [selectArea * GlobalObject.gStageNum + selectStage], GlobalObject.GetHoshiNumber (), GlobalObject.GetScore (selectArea, selectStage));
         }
 
-        if (GlobalObject.GetFlag (10) == 0) {
-            GlobalObject.SetFlag (10, 1); // このゲームスタート後、最初のゲーム終了
+        if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstStageClear) == 0) {
+            GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstStageClear, 1); // このゲームスタート後、最初のゲーム終了
         }
 
         // Saves after every change above, including reward flags and gArea. The rewards that
@@ -375,7 +375,7 @@ public class GameResult : MonoBehaviour
         switch (resultState) {
         case EGameResultState.eResult:
             // 次エリアの解放フラグ
-            if (GlobalObject.GetFlag (13) == 0) {
+            if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease) == 0) {
                 GlobalObject.gGameScene = MenuControl.EMenuMode.eMenuModeStageSelect;
             } else {
                 GlobalObject.gGameScene = MenuControl.EMenuMode.eMenuModeAreaSelect;
@@ -498,8 +498,8 @@ public class GameResult : MonoBehaviour
             // 2 marks the character as obtained; the purchasable branch below writes 1, and Start
             // only queues a character whose entry is still 0.
             GlobalObject.gGetHoshikui [getHoshikuiKind] = 2;
-            if (GlobalObject.GetFlag (8) == 0) {
-                GlobalObject.SetFlag (8, 1);
+            if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0) {
+                GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
             }
             resultState = EGameResultState.eHoshikuiGet;
             ChangeMode (resultState);
@@ -517,8 +517,8 @@ public class GameResult : MonoBehaviour
             sound02.PlayOneShot(sound02.clip); // ジングル再生
 
             GlobalObject.gGetHoshikui [purchaseHoshikuiKind] = 1;
-            if (GlobalObject.GetFlag (8) == 0) {
-                GlobalObject.SetFlag (8, 1);
+            if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0) {
+                GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
             }
             resultState = EGameResultState.eHoshikuiGet;
             ChangeMode (resultState);
@@ -538,8 +538,8 @@ public class GameResult : MonoBehaviour
             // owned here.
             GlobalObject.gGetCostumeSuit [getCostumeKind] = 2;
             GlobalObject.GetCostumeSuit(getCostumeKind, GlobalObject.ECostumeGetStasus.eCostumeGetHave);
-            if (GlobalObject.GetFlag (9) == 0) {
-                GlobalObject.SetFlag (9, 1);
+            if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 0) {
+                GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 1);
             }
             resultState = EGameResultState.eCostumeGet;
             ChangeMode (resultState);
@@ -567,7 +567,7 @@ public class GameResult : MonoBehaviour
             sound02.PlayOneShot(sound02.clip); // ジングル再生
 
             GlobalObject.AddItem (getGiftItemKind - 1);
-            GlobalObject.SetFlag (14, 1);
+            GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagGiftArea1, 1);
             resultState = EGameResultState.eItemGet;
             ChangeMode (resultState);
             ItemNameText1.text = GlobalObject.instance.ItemName [getGiftItemKind - 1];

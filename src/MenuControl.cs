@@ -561,7 +561,7 @@ public class MenuControl : MonoBehaviour
 			}
 			
 			// 探索したエリアで演出
-			if( GlobalObject.GetFlag(13) == i ) {
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease) == i ) {
 				Animator areaAnimation = node.GetComponentInChildren<Animator>();
 				if( areaAnimation ) {
 					areaAnimation.SetTrigger("IN");
@@ -605,11 +605,11 @@ public class MenuControl : MonoBehaviour
 		}
 
 		// チュートリアル
-		if( GlobalObject.GetFlag(5) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect) == 0 ) {
 			TutorialAreaSelectionInst = Instantiate(TutorialAreaSelection);
 			TutorialAreaSelectionInst.SetParent(CanvasRoot, false);
 			TutorialAreaSelectionInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(5, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect, 1);
 		}
 	}
 	
@@ -1320,11 +1320,11 @@ public class MenuControl : MonoBehaviour
 		}
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(3) == 0 && GlobalObject.GetItemCount() > 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstItem) == 0 && GlobalObject.GetItemCount() > 0 ) {
 			TutorialFirstItemInst = Instantiate(TutorialFirstItem);
 			TutorialFirstItemInst.SetParent(CanvasRoot, false);
 			TutorialFirstItemInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(3, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstItem, 1);
 		}
 	}
 
@@ -1378,7 +1378,7 @@ public class MenuControl : MonoBehaviour
 				}
 			}
 			else if( kind == GlobalObject.instance.ItemAdRemoveID ) {
-				GlobalObject.SetFlag(19, 1);
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagAdvertiseRemove, 1);
 			}
 			else {
 				Debug.Log("Item use KIND " + kind.ToString());
@@ -1468,7 +1468,7 @@ public class MenuControl : MonoBehaviour
 		}
 		
 		// プレゼントチェック
-		if( GlobalObject.GetFlag(20) > 0 || GlobalObject.GetFlag(21) > 0) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent1) > 0 || GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2) > 0) {
 			PresentMenuButton.gameObject.SetActive(true);
 		}
 
@@ -1544,11 +1544,11 @@ public class MenuControl : MonoBehaviour
 		}
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(4) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop) == 0 ) {
 			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(4, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop, 1);
 		}
 	}
 	
@@ -1611,11 +1611,11 @@ public class MenuControl : MonoBehaviour
 		UpdateShopHoshikui();
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(4) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop) == 0 ) {
 			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(4, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop, 1);
 		}
 	}
 
@@ -1749,11 +1749,11 @@ public class MenuControl : MonoBehaviour
 		UpdateShopItem();
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(4) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop) == 0 ) {
 			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(4, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop, 1);
 		}
 	}
 
@@ -1825,7 +1825,7 @@ public class MenuControl : MonoBehaviour
 			}			
 
 			// 使えないアイテムは押せないようにする
-			if( (i == GlobalObject.instance.ItemBottleID-1 && stamina > 996) || (i == GlobalObject.instance.ItemAdRemoveID-1 && (ad > 0 || GlobalObject.GetFlag(19) != 0) )  ) {
+			if( (i == GlobalObject.instance.ItemBottleID-1 && stamina > 996) || (i == GlobalObject.instance.ItemAdRemoveID-1 && (ad > 0 || GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagAdvertiseRemove) != 0) )  ) {
 				Button btn2 = node.GetComponentInChildren<Button>();
 				if( btn2 ) {
 					btn2.interactable = false;
@@ -1904,11 +1904,11 @@ public class MenuControl : MonoBehaviour
 		UpdateShopCostume();
 
 		// チュートリアル
-		if( GlobalObject.GetFlag(4) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop) == 0 ) {
 			TutorialFirstShopInst = Instantiate(TutorialFirstShop);
 			TutorialFirstShopInst.SetParent(CanvasRoot, false);
 			TutorialFirstShopInst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(4, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop, 1);
 		}
 	}
 	
@@ -2106,8 +2106,8 @@ public class MenuControl : MonoBehaviour
 			GlobalObject.gGetHoshiNumberTotal -= HoshikuiHoshiCost;
 
 			// プレイスタイル表示
-			if( GlobalObject.GetFlag(8) == 0 ) {
-				GlobalObject.SetFlag(8, 1);
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0 ) {
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
 			}
 
 			GlobalObject.SaveGameData();
@@ -2336,8 +2336,8 @@ public class MenuControl : MonoBehaviour
 			GlobalObject.gGetHoshiNumberTotal -= CostumeHoshiCost;
 
 			// プレイスタイル表示
-			if( GlobalObject.GetFlag(9) == 0 ) {
-				GlobalObject.SetFlag(9, 1);
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 0 ) {
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 1);
 			}
 			
 			GlobalObject.SaveGameData();
@@ -2379,7 +2379,7 @@ public class MenuControl : MonoBehaviour
 			if( txt.name == "CommonMesText" ) {
 				// Flag 17 value 1 means the purchase went through. Any other non-zero value
 				// reports a failure.
-				if( GlobalObject.GetFlag(17) == 1 ) {
+				if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd) == 1 ) {
 					txt.text = PurchasingItemName + "を購入しました";
 				}
 				else {
@@ -2395,7 +2395,7 @@ public class MenuControl : MonoBehaviour
 		IsCommonWindow = true;
 		// Clears the purchase result flag so that Update does not rebuild the shop and reopen this
 		// window every frame.
-		GlobalObject.SetFlag(17, 0);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd, 0);
 	}
 	
 	/// <summary>
@@ -3084,7 +3084,7 @@ public class MenuControl : MonoBehaviour
 		foreach( RectTransform present in clearPresents ) {
 			if( present.name == "PresentPage02" ) {
 				// The second present page is shown only while flag 21 is set.
-				if( GlobalObject.GetFlag(21) > 0 ) {
+				if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2) > 0 ) {
 					present.gameObject.SetActive(true);
 				}
 				else {
@@ -3201,7 +3201,7 @@ public class MenuControl : MonoBehaviour
 			i++;
 		}
 		Animator[] anis = StageSelectMenuInst.GetComponentsInChildren<Animator>();
-		int flags = GlobalObject.GetFlag(11);
+		int flags = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear);
 		// Splits the saved value into decimal digits. Example: 2351 gives groups = 2 (the area),
 		// numbers = 3 (the 1-based stage), stars = 5 and isHalf = 1.
 		int groups = flags / 1000;
@@ -3246,15 +3246,15 @@ public class MenuControl : MonoBehaviour
 		
 		// クリア通知
 		if( stageClear > 0 ) {
-			GlobalObject.SetFlag(12, 0);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagAreaClear, 0);
 		}
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(6) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1) == 0 ) {
 			TutorialStageSelection1Inst = Instantiate(TutorialStageSelection1);
 			TutorialStageSelection1Inst.SetParent(CanvasRoot, false);
 			TutorialStageSelection1Inst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(6, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1, 1);
 		}
 	}
 	
@@ -3279,7 +3279,7 @@ public class MenuControl : MonoBehaviour
 		ani.SetTrigger("Chenge");
 		// Clearing the flag after the animation stops it from replaying the next time the screen
 		// opens. The save keeps that cleared state.
-		GlobalObject.SetFlag(11, 0);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear, 0);
 
 		GlobalObject.SaveGameData();
 	}
@@ -3287,7 +3287,7 @@ public class MenuControl : MonoBehaviour
 	IEnumerator PlayAreaClearDirection()
 	{
 		yield return new WaitForSeconds(0.5f);
-		GlobalObject.SetFlag(13, 0);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease, 0);
 		
 	}
 	
@@ -3646,14 +3646,14 @@ public class MenuControl : MonoBehaviour
 			i++;
 		}
 		Debug.Log("SET " + lm_ntc.ToString() );
-		GlobalObject.SetFlag(18, lm_ntc);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagLocalNoticeSetting, lm_ntc);
 		SoundManager.instance.PlaySE(0);
 		GoOptionMenu();
 	}
 
 	public void OnClickGotoOPViewer()
 	{
-		GlobalObject.SetFlag(0, 2);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagOP, 2);
 		
 		SoundManager.instance.StopBGM();
 		SoundManager.instance.PlayBGM(2);
@@ -3815,42 +3815,42 @@ public class MenuControl : MonoBehaviour
 		}
 		
 		// チュートリアル
-		if( GlobalObject.GetFlag(6) == 2 && GlobalObject.GetFlag(7) == 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1) == 2 && GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect2) == 0 ) {
 			TutorialStageSelection2Inst = Instantiate(TutorialStageSelection2);
 			TutorialStageSelection2Inst.SetParent(CanvasRoot, false);
 			TutorialStageSelection2Inst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(7, 1);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect2, 1);
 		}
 
 		// ステージリザルト演出が終わったらエリアに戻る
 		if( MenuMode == EMenuMode.eMenuModeStageSelect ) {
 			// The mode is switched first so this check, and the 2.5 s return to area select, start
 			// only once.
-			if( GlobalObject.GetFlag(13) != 0 ) {
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease) != 0 ) {
 				MenuMode = EMenuMode.eMenuModeAreaSelect;
 				StartCoroutine("WaitNextAreaRelease");
 			}
 		
 			// クリア通知
-			if( GlobalObject.GetFlag(10) == 1 ) {
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageClear) == 1 ) {
 				StartCoroutine("TutorialFirstStageClear");
 				// Setting 2 marks the stage clear notice as shown, so it is not started again.
-				GlobalObject.SetFlag(10, 2);
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageClear, 2);
 				return;
 			}
 		}
 		// The first-get notices wait until the area release animation is finished, which is when
 		// flag 13 is back at 0. The flag is set to 2 so they start once.
-		if( GlobalObject.GetFlag(8) == 1 && GlobalObject.GetFlag(13) == 0 ) {
-			GlobalObject.SetFlag(8, 2);
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 1 && GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease) == 0 ) {
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 2);
 			StartCoroutine("TutorialFirstCharacterGet");
 		}
-		if( GlobalObject.GetFlag(9) == 1 && GlobalObject.GetFlag(13) == 0 ) {
-			GlobalObject.SetFlag(9, 2);
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 1 && GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease) == 0 ) {
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 2);
 			StartCoroutine("TutorialFirstCostume");
 		}
 		// ショップ表示更新用フラグチェック
-		if( GlobalObject.GetFlag(17) != 0 ) {
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd) != 0 ) {
 			UpdateShopItemDisplay();
 		}
 	}

@@ -40,7 +40,7 @@ public class PurchaseControl : MonoBehaviour, IStoreListener
 	// 課金ボタン
 	public void OnClickBuy(){
 		if( controller == null ){
-			GlobalObject.SetFlag(17, 2);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd, 2);
 			return;
 		}
 		controller.InitiatePurchase(GlobalObject.gPurchaseID);
@@ -61,15 +61,15 @@ public class PurchaseControl : MonoBehaviour, IStoreListener
 		int no = int.Parse(part[3]);
 		if( part[2] == "character" ){
 			GlobalObject.gGetHoshikui[no-1] = 2;
-			if( GlobalObject.GetFlag(8) == 0 ){
-				GlobalObject.SetFlag(8, 1);
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0 ){
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
 			}
 		}
 		else if( part[2] == "costume" ){
 			GlobalObject.gGetCostumeSuit[no-1] = 2;
 			GlobalObject.GetCostumeSuit(no-1, GlobalObject.ECostumeGetStasus.eCostumeGetHave);
-			if( GlobalObject.GetFlag(9) == 0 ){
-				GlobalObject.SetFlag(9, 1);
+			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 0 ){
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 1);
 			}
 		}
 		else {
@@ -82,12 +82,12 @@ public class PurchaseControl : MonoBehaviour, IStoreListener
 			}
 		}
 		GlobalObject.SaveGameData();
-		GlobalObject.SetFlag(17, 1);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd, 1);
 		return PurchaseProcessingResult.Complete;
 	}
 
 	public void OnPurchaseFailed( Product product, PurchaseFailureReason reason ){
 		Debug.Log("Purchase failed: " + reason);
-		GlobalObject.SetFlag(17, 2);
+		GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd, 2);
 	}
 }

@@ -53,11 +53,11 @@ public class TitleScene : MonoBehaviour {
 		GlobalObject.gGameScene = MenuControl.EMenuMode.eMenuModeAreaSelect;
 		// Flag 0 still at 0 means the opening has not been shown. It is set before leaving but not
 		// saved here.
-		if( GlobalObject.GetFlag(0) == 0 ){
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagOP) == 0 ){
 			// オープニング無し
 			SoundManager.instance.StopBGM();
 			SoundManager.instance.PlayBGM( 2 );	// ドラムロール
-			GlobalObject.SetFlag( 0, 1 );
+			GlobalObject.SetFlag( (int)GlobalObject.EGameFlag.eGameFlagOP, 1 );
 			// オープニングへ
 			SceneManager.LoadScene("OP",LoadSceneMode.Single);
 		}else{
@@ -72,11 +72,11 @@ public class TitleScene : MonoBehaviour {
 
 		SoundManager.instance.PlaySE( 0 );
 
-		if( GlobalObject.GetFlag(0) == 0 ){
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagOP) == 0 ){
 			// オープニング無し
 			SoundManager.instance.StopBGM();
 			SoundManager.instance.PlayBGM( 2 );	// ドラムロール
-			GlobalObject.SetFlag( 0, 1 );
+			GlobalObject.SetFlag( (int)GlobalObject.EGameFlag.eGameFlagOP, 1 );
 			// オープニングへ
 			SceneManager.LoadScene("OP",LoadSceneMode.Single);
 		}else{
@@ -94,11 +94,11 @@ public class TitleScene : MonoBehaviour {
 
 		SoundManager.instance.PlaySE( 0 );
 
-		if( GlobalObject.GetFlag(0) == 0 ){
+		if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagOP) == 0 ){
 			// オープニング無し
 			SoundManager.instance.StopBGM();
 			SoundManager.instance.PlayBGM( 2 );	// ドラムロール
-			GlobalObject.SetFlag( 0, 1 );
+			GlobalObject.SetFlag( (int)GlobalObject.EGameFlag.eGameFlagOP, 1 );
 			// オープニングへ
 			SceneManager.LoadScene("OP",LoadSceneMode.Single);
 		}else{

@@ -139,7 +139,7 @@ public class Player : MonoBehaviour
 		GameUIInst = (GameObject)Instantiate(GameUI, new Vector3(0f, 0f, 0f), Quaternion.identity);
 
 		// 広告の取得
-		if (GlobalObject.GetFlag(19) == 0) {
+		if (GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagAdvertiseRemove) == 0) {
 			AdMobInst = (GameObject)Instantiate(AdMob, new Vector3(0f, 0f, 0f), Quaternion.identity);
 		}
 
@@ -281,19 +281,19 @@ public class Player : MonoBehaviour
 		}
 
 		// チュートリアルへ
-		int TutorialDisjoint1 = GlobalObject.GetFlag(1);
+		int TutorialDisjoint1 = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1);
 		if (TutorialDisjoint1 == 0) {
-			GlobalObject.SetFlag(1, 1);		// チュートリアル１開始
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1, 1);		// チュートリアル１開始
 			TutorialDisjoint1 = 1;
 		}
-		int TutorialDisjoint2 = GlobalObject.GetFlag(2);
+		int TutorialDisjoint2 = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2);
 		if (TutorialDisjoint2 == 0) {
 			int area  = GlobalObject.gSelectedArea;
 			int stage = GlobalObject.gSelectedStage;
 			// Tutorial 2 starts only on these stages, and only if it has not started yet.
 			if ((area == 1 && (stage == 5 || stage == 6)) // チュートリアル２開始　バネ回か空飛ぶ仕掛けステージ
 				|| (area == 2 && (stage == 1 || stage == 3 || stage == 4 || stage == 5))) {
-				GlobalObject.SetFlag(2, 1);
+				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2, 1);
 				TutorialDisjoint2 = 1;
 			}
 		}
@@ -307,18 +307,18 @@ public class Player : MonoBehaviour
 	}
 
 	private void UpdateTutorial() {
-		int TutorialDisjoint1 = GlobalObject.GetFlag(1);
-		int TutorialDisjoint2 = GlobalObject.GetFlag(2);
+		int TutorialDisjoint1 = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1);
+		int TutorialDisjoint2 = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2);
 		// Tutorial flags step 1 to 2 when shown, then 3 to 4 when closed; state 3 is set
 		// elsewhere. Tutorial 2 waits until tutorial 1 reaches 4.
 		if (TutorialDisjoint1 == 1) {
 			Tutorial1Inst = Instantiate(Tutorial1);
 			Tutorial1Inst.SetParent(GameUIInst.transform, false);
 			Tutorial1Inst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(1, 2);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1, 2);
 			return;
 		} else if (TutorialDisjoint1 == 3) {
-			GlobalObject.SetFlag(1, 4);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1, 4);
 			return;
 		}
 		if (TutorialDisjoint1 < 4) {
@@ -329,10 +329,10 @@ public class Player : MonoBehaviour
 			Tutorial2Inst = Instantiate(Tutorial2);
 			Tutorial2Inst.SetParent(GameUIInst.transform, false);
 			Tutorial2Inst.gameObject.SetActive(true);
-			GlobalObject.SetFlag(2, 2);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2, 2);
 			return;
 		} else if (TutorialDisjoint2 == 3) {
-			GlobalObject.SetFlag(2, 4);
+			GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2, 4);
 			return;
 		}
 		
@@ -736,11 +736,11 @@ public class Player : MonoBehaviour
 				// If every stage in the area now meets its mark, flag 12 is set instead of the
 				// piece flag.
 				if (cnt == GlobalObject.gStageNum) {
-					GlobalObject.SetFlag(12, 1);	// エリアが完全クリアしたようだ
+					GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagAreaClear, 1);	// エリアが完全クリアしたようだ
 				} else {
 					// Packs the result into one number: area 2, stage 3, old mark 1, new mark 2
 					// gives 2312.
-					GlobalObject.SetFlag(11, (area * 1000) + (stage * 100) + (scoreStageClearMark * 10) + scoreGetHoshiMark); // ピース画像置いてくださいね（パズルが出来てるのも完全クリアした判定にしておく）
+					GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear, (area * 1000) + (stage * 100) + (scoreStageClearMark * 10) + scoreGetHoshiMark); // ピース画像置いてくださいね（パズルが出来てるのも完全クリアした判定にしておく）
 				}
 			}
 

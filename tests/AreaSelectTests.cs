@@ -12,7 +12,7 @@ public class AreaSelectTests : GameTest
         {
             for (int i = 0; i < 7; i++) GlobalObject.gArea[i] = 1;
             for (int s = 0; s < 6; s++) GlobalObject.SetScore(0, s, 6);
-            GlobalObject.SetFlag(13, 2);
+            GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease, 2);
         });
         var shown = Show();
         Assert.Equal(6, shown.Split('\n').Count(l => l.StartsWith("button") && l.Contains("ListItem(Clone)")));
@@ -22,7 +22,7 @@ public class AreaSelectTests : GameTest
         Assert.Contains("AreaName#3: Area03", shown);
         Assert.Equal(1f, Find<ScrollButtonList>("AreaSelect").horizontalNormalizedPosition);
         Do("wait 0.6");
-        Assert.Equal(0, GlobalObject.GetFlag(13));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease));
 
         Do("click NoAreaItem(Clone)");
         Assert.Contains("NoImplementedWindow(Clone)/NoImplementedText: Coming soon", Show());
@@ -52,7 +52,7 @@ public class AreaSelectTests : GameTest
             GlobalObject.gSelectedArea = 1;
             GlobalObject.SetScore(0, 0, 6);
             GlobalObject.SetScore(0, 1, 2);
-            GlobalObject.SetFlag(11, 1212);
+            GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear, 1212);
         });
         var shown = Show();
         Assert.Contains("StageButton1/StageStarGetStarNum: 6", shown);
@@ -62,7 +62,7 @@ public class AreaSelectTests : GameTest
         Do("wait 0.3");
         Assert.Equal(2, Find<Animator>("StageButton2").parameters["StarMode"]);
         Assert.True(Find<Animator>("StageButton2").parameters.ContainsKey("Chenge"));
-        Assert.Equal(0, GlobalObject.GetFlag(11));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear));
 
         Do("click StageButton3", "wait 1.1");
         Assert.Equal(6, GlobalObject.gStamina);
@@ -102,12 +102,12 @@ public class AreaSelectTests : GameTest
     {
         StartOn("Menu", () => { });
         Assert.Contains("TutorialAreaSelection(Clone)", Show());
-        Assert.Equal(1, GlobalObject.GetFlag(5));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect));
         Do("click TutorialCloseButton", "click ListItem(Clone)");
-        Assert.Equal(1, GlobalObject.GetFlag(6));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1));
         Do("click TutorialCloseButton");
-        Assert.Equal(2, GlobalObject.GetFlag(6));
-        Assert.Equal(1, GlobalObject.GetFlag(7));
+        Assert.Equal(2, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect2));
         Assert.Contains("TutorialStageSelection2(Clone)", Show());
     }
 }

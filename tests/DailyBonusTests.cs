@@ -8,7 +8,7 @@ public class DailyBonusTests : GameTest
     [Fact]
     public void TheNextDaysBonusComesFourSecondsIntoTheMenuOnce()
     {
-        StartOn("Menu", () => { GlobalObject.SetFlag(15, Today - 1); GlobalObject.SetFlag(16, 2); });
+        StartOn("Menu", () => { GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1, Today - 1); GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2, 2); });
         Do("wait 3.8");
         Assert.DoesNotContain("DailyBonus_Text", Show());
         Do("wait 0.3");
@@ -17,8 +17,8 @@ public class DailyBonusTests : GameTest
         Assert.Contains("DailyBonusCloseButton: not interactable", shown);
         Assert.Equal(20, GlobalObject.gGetHoshiNumberTotal);
         Assert.Equal(1, GlobalObject.gItemInventory[0]);
-        Assert.Equal(Today, GlobalObject.GetFlag(15));
-        Assert.Equal(3, GlobalObject.GetFlag(16));
+        Assert.Equal(Today, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1));
+        Assert.Equal(3, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2));
         Do("wait 0.5", "click DailyBonusCloseButton");
         Assert.DoesNotContain("DailyBonus", Show());
 
@@ -31,13 +31,13 @@ public class DailyBonusTests : GameTest
     [Fact]
     public void AMissedDayStartsTheStreakOverAndALongStreakKeepsTheLastDaysBonus()
     {
-        StartOn("Menu", () => { GlobalObject.SetFlag(15, Today - 2); GlobalObject.SetFlag(16, 5); });
+        StartOn("Menu", () => { GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1, Today - 2); GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2, 5); });
         Do("wait 4.1");
         Assert.Contains("通算デイリーボーナス 1 日目", Show());
-        Assert.Equal(1, GlobalObject.GetFlag(16));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2));
         Assert.Equal(10, GlobalObject.gGetHoshiNumberTotal);
 
-        StartOn("Menu", () => { GlobalObject.SetFlag(15, Today - 1); GlobalObject.SetFlag(16, 9); });
+        StartOn("Menu", () => { GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1, Today - 1); GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus2, 9); });
         Do("wait 4.1");
         Assert.Contains("通算デイリーボーナス10日目", Show());
         Assert.Equal(10 + 50, GlobalObject.gGetHoshiNumberTotal);
@@ -52,7 +52,7 @@ public class DailyBonusTests : GameTest
         StartOn("Menu", () =>
         {
             GlobalObject.SetAdditionalTime(today + (2 * 60 + 59) * 60000 - now);
-            GlobalObject.SetFlag(15, Today);
+            GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1, Today);
         });
         Do("wait 4.1");
         Assert.DoesNotContain("DailyBonus_Text", Show());

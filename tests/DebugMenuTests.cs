@@ -20,18 +20,18 @@ public class DebugMenuTests : GameTest
         var shown = Show();
         Assert.Contains("StaminaText: 17/999", shown);
         Assert.Contains("StarText: ★ 10000", shown);
-        int today = GlobalObject.GetFlag(15);
+        int today = GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagDailyBonus1);
         Do("click DayForwardButton");
         Assert.Contains("DailyBonusDay: デイリー日 " + today + "/" + (today + 1), Show());
         Do("click DayBackButton");
         Assert.Contains("DailyBonusDay: デイリー日 " + today + "/" + today, Show());
 
         Do("click FlagsButton", "click Flag05");
-        Assert.Equal(1, GlobalObject.GetFlag(5));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect));
         Assert.Contains("FlagsSettingMenu/Flag05: interactable " + Cyan, Show());
 
         Do("click DataResetButton");
-        Assert.Equal(0, GlobalObject.GetFlag(5));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect));
         Assert.Equal(0, GlobalObject.gArea[1]);
         Assert.Equal(7, GlobalObject.gStamina);
         Assert.DoesNotContain("AreaSettingMenu", Show());

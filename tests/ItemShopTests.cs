@@ -32,9 +32,9 @@ public class ItemShopTests : GameTest
         Assert.Equal(6, GlobalObject.gStamina);
 
         Do("click ListItem(Clone)", "click PopupCancelButton");
-        Assert.Equal(0, GlobalObject.GetFlag(19));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagAdvertiseRemove));
         Do("click ListItem(Clone)", "click PopupOkButton");
-        Assert.Equal(1, GlobalObject.GetFlag(19));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagAdvertiseRemove));
         Assert.Equal(0, GlobalObject.GetItemCount());
         Assert.DoesNotContain("ListItem(Clone)", Show());
         Assert.Empty(Engine.Errors);

@@ -7,7 +7,7 @@ public class MenuPartsTests : GameTest
     [Fact]
     public void OptionButtonBacksCycleOverTheActiveButtons()
     {
-        StartOn("Menu", () => GlobalObject.SetFlag(21, 1));
+        StartOn("Menu", () => GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2, 1));
         Do("click OptionButton");
         Assert.Contains("OptionMenu/SoundButton: OptionButtonBack00", Show());
         Assert.Contains("OptionMenu/OpeningButton: OptionButtonBack01", Show());

@@ -66,14 +66,14 @@ public class OptionTests : GameTest
         Assert.Equal(0.9f, Find<AudioSource>("SoundManager/SE0").volume, 3);
 
         Do("click BackButton", "click NoticeButton", "slider NoticeSlider0 1", "slider NoticeSlider2 1", "click NoticeSaveButton");
-        Assert.Equal(5, GlobalObject.GetFlag(18));
+        Assert.Equal(5, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagLocalNoticeSetting));
         Assert.Equal(MenuControl.EMenuMode.eMenuModeOptionMenu, Find<MenuControl>("MenuControl").MenuMode);
     }
 
     [Fact]
     public void PagesLinksAndTheOpeningReplayReturnToTheOptions()
     {
-        StartOn("Menu", () => GlobalObject.SetFlag(20, 1));
+        StartOn("Menu", () => GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent1, 1));
         Do("click OptionButton", "click CreditsButton");
         Assert.Contains("CreditsText: Staff", Show());
         Do("click BackButton", "click NewsButton");
@@ -105,7 +105,7 @@ public class OptionTests : GameTest
         Do("click BackButton");
         Assert.Equal("Title", Scenes);
 
-        GlobalObject.SetFlag(0, 1);
+        GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagOP, 1);
         Do("click CreditsButton");
         Assert.Contains("CreditsText: Staff", Show());
         Do("click BackButton");

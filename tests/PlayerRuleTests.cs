@@ -6,20 +6,20 @@ public class PlayerRuleTests : StageTest
     [Fact]
     public void TutorialsGateTheStartOnTheirStages()
     {
-        StartStage(5, () => GlobalObject.SetFlag(1, 0));
+        StartStage(5, () => GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1, 0));
         Assert.Equal(Player.EGameState.eTutorial, State);
         Assert.Contains("Tutorial1(Clone)", Show());
         Do("click TutorialCloseButton", "wait 0.1");
-        Assert.Equal(4, GlobalObject.GetFlag(1));
+        Assert.Equal(4, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction1));
         Assert.Contains("Tutorial2(Clone)", Show());
         Assert.Equal(Player.EGameState.eTutorial, State);
         Do("click TutorialCloseButton", "wait 0.1");
-        Assert.Equal(4, GlobalObject.GetFlag(2));
+        Assert.Equal(4, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2));
         Assert.Equal(Player.EGameState.eReady, State);
 
         StartStage(2);
         Assert.Equal(Player.EGameState.eMove, State);
-        Assert.Equal(0, GlobalObject.GetFlag(2));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAction2));
     }
 
     [Fact]

@@ -10,13 +10,13 @@ public class PurchaseTests : GameTest
         Do("click ShopButton", "click ItemShopButton", "click ListItem(Clone)", "click PurchaseBuyButton");
         Assert.Contains("CommonMesText: 購入できませんでした", Show());
         Assert.Equal(0, GlobalObject.GetItemCount());
-        Assert.Equal(0, GlobalObject.GetFlag(17));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagPurchasingEnd));
     }
 
     [Fact]
     public void APaidPurchaseGrantsTheItemCharacterOrSuitAndIsSaved()
     {
-        StartOn("Menu", () => GlobalObject.SetFlag(4, 1));
+        StartOn("Menu", () => GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstShop, 1));
         Do("click ShopButton", "click ItemShopButton", "click ListItem(Clone)#4");
         BillingStandIn.PayNextPurchase();
         Do("click PurchaseBuyButton");

@@ -21,7 +21,7 @@ public class ResultTests : StageTest
         ClearWithScores(0, 3, false);
         Assert.Equal(4, GlobalObject.gArea[0]);
         Assert.Equal(1, GlobalObject.gArea[1]);
-        Assert.Equal(2, GlobalObject.GetFlag(13));
+        Assert.Equal(2, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease));
 
         var shown = Show();
         Assert.Contains("HoshikuiGetWindow/HoshikuiName: Chara02", shown);
@@ -49,7 +49,7 @@ public class ResultTests : StageTest
         Assert.Equal(MenuControl.EMenuMode.eMenuModeAreaSelect, Find<MenuControl>("MenuControl").MenuMode);
         Assert.DoesNotContain(": Area02", Show());
         Do("wait 0.6");
-        Assert.Equal(0, GlobalObject.GetFlag(13));
+        Assert.Equal(0, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagNextAreaRelease));
     }
 
     [Fact]
@@ -88,11 +88,11 @@ public class ResultTests : StageTest
             GlobalObject.gGetHoshikui[6] = 1;
             GlobalObject.gGetCostumeSuit[0] = 2;
             GlobalObject.gGetCostumeSuit[1] = 1;
-            GlobalObject.SetFlag(14, 1);
+            GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagGiftArea1, 1);
         });
         Do("send Player OnClickForceStageClear", "wait 2");
-        Assert.Equal(1, GlobalObject.GetFlag(20));
-        Assert.Equal(1, GlobalObject.GetFlag(21));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent1));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagGameClearPresent2));
         var shown = Show();
         Assert.Contains("Clear6PresentWindow(Clone)/WallPaperPresentText: すごい！", shown);
         Assert.Contains("Clear6PresentWindow(Clone)/WallPaperPresentImg: PerfectWallPaper", shown);

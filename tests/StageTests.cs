@@ -41,7 +41,7 @@ public class StageTests : StageTest
     [Fact]
     public void ARunFromTheMenuJumpsThePitEatsTheStarsAndReachesTheResult()
     {
-        StartOn("Menu", () => { GlobalObject.SetFlag(5, 1); GlobalObject.SetFlag(6, 2); GlobalObject.SetFlag(7, 1); });
+        StartOn("Menu", () => { GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstAreaSelect, 1); GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect1, 2); GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstStageSelect2, 1); });
         Do("click ListItem(Clone)", "click StageButton1", "wait 1.1");
         Assert.Equal("01_1", Scenes);
         Assert.Equal(Player.EGameState.eTutorial, State);
@@ -69,7 +69,7 @@ public class StageTests : StageTest
 
         Assert.Equal("01_1,Result", Scenes);
         Assert.Equal(10, GlobalObject.GetScore(0, 0));
-        Assert.Equal(1102, GlobalObject.GetFlag(11));
+        Assert.Equal(1102, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagStageClear));
         var shown = Show();
         Assert.Contains("ResultTitle: エリア1「Area01」 | ステージ1", shown);
         Assert.DoesNotContain("GameCanvas", shown);

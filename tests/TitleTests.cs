@@ -11,7 +11,7 @@ public class TitleTests : GameTest
 
         Do("click StartButton");
         Assert.Equal("OP", Scenes);
-        Assert.Equal(1, GlobalObject.GetFlag(0));
+        Assert.Equal(1, GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagOP));
         Assert.Contains("Subtitling: Story page 1", Show());
 
         Do("click TapArea", "wait 2");
