@@ -278,11 +278,11 @@ public class GameResult : MonoBehaviour
         getGiftItemKind = 0; // プレゼントアイテム
         // Clearing all six stages takes priority over the four-stage reward, so at most one
         // character is queued per result.
-        if (getCharaID2 > 0 && GlobalObject.gGetHoshikui[getCharaID2 - 1] == 0 && selectAreaCleardNum == 6) {
+        if (getCharaID2 > 0 && GlobalObject.gGetHoshikui[getCharaID2 - 1] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone && selectAreaCleardNum == 6) {
             purchaseHoshikuiKind = getCharaID2 - 1;
             HoshikuiGetWindow.transform.Find ("ResultCharacterGetSec").GetComponent<Image> ().sprite = CharaShopArriveSec; // アイコンを変える
             HoshikuiArrivalReasonText.text = "エリア " + (selectArea + 1) + " のステージを全てクリアーしたから「" + GlobalObject.instance.HoshikuiName[purchaseHoshikuiKind] + "」が登場したよ！　ショップをみてね！";
-        } else if (getCharaID1 > 0 && GlobalObject.gGetHoshikui[getCharaID1 - 1] == 0 && selectAreaCleardNum >= 4) {
+        } else if (getCharaID1 > 0 && GlobalObject.gGetHoshikui[getCharaID1 - 1] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNone && selectAreaCleardNum >= 4) {
             getHoshikuiKind = getCharaID1 - 1;
             HoshikuiArrivalReasonText.text = "エリア " + (selectArea + 1) + " のステージを４つクリアーしたから、" + GlobalObject.instance.HoshikuiName[getHoshikuiKind] + "が来てくれたよ";
         }
@@ -305,11 +305,11 @@ public class GameResult : MonoBehaviour
         getCostumeKind = -1; // コスチューム
         purchaseCostumeKind = -1; // ショップで購入する
         if (getCostumeID3 > 0 &&
-            (GlobalObject.gGetCostumeSuit [getCostumeID3 - 1] == 0
-            || GlobalObject.gGetCostumeSuit [getCostumeID3 - 1] == 1)
+            (GlobalObject.gGetCostumeSuit [getCostumeID3 - 1] == (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetNone
+            || GlobalObject.gGetCostumeSuit [getCostumeID3 - 1] == (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetPurchase)
             && selectAreaCleardNum >= 4) {
             getCostumeKind = getCostumeID3 - 1;
-        } else if (getCostumeID1 > 0 && GlobalObject.gGetCostumeSuit [getCostumeID1 - 1] == 0 && selectAreaCleardNum >= 3) {
+        } else if (getCostumeID1 > 0 && GlobalObject.gGetCostumeSuit [getCostumeID1 - 1] == (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetNone && selectAreaCleardNum >= 3) {
             purchaseCostumeKind = getCostumeID1 - 1;
         }
 
@@ -497,7 +497,7 @@ public class GameResult : MonoBehaviour
 
             // 2 marks the character as obtained; the purchasable branch below writes 1, and Start
             // only queues a character whose entry is still 0.
-            GlobalObject.gGetHoshikui [getHoshikuiKind] = 2;
+            GlobalObject.gGetHoshikui [getHoshikuiKind] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
             if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0) {
                 GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
             }
@@ -516,7 +516,7 @@ public class GameResult : MonoBehaviour
         if (purchaseHoshikuiKind > 0) {
             sound02.PlayOneShot(sound02.clip); // ジングル再生
 
-            GlobalObject.gGetHoshikui [purchaseHoshikuiKind] = 1;
+            GlobalObject.gGetHoshikui [purchaseHoshikuiKind] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase;
             if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0) {
                 GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
             }
@@ -536,7 +536,7 @@ public class GameResult : MonoBehaviour
             // 2 marks the costume as owned and 1 as purchasable; Start still queues a play-earned
             // costume whose entry is 1, so a costume that was only buyable can be upgraded to
             // owned here.
-            GlobalObject.gGetCostumeSuit [getCostumeKind] = 2;
+            GlobalObject.gGetCostumeSuit [getCostumeKind] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetHave;
             GlobalObject.GetCostumeSuit(getCostumeKind, GlobalObject.ECostumeGetStasus.eCostumeGetHave);
             if (GlobalObject.GetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 0) {
                 GlobalObject.SetFlag ((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 1);
@@ -553,7 +553,7 @@ public class GameResult : MonoBehaviour
         // ショップで新しいコスチュームが購入できる
         if (purchaseCostumeKind >= 0) {
             sound02.PlayOneShot(sound02.clip); // ジングル再生
-            GlobalObject.gGetCostumeSuit [purchaseCostumeKind] = 1;
+            GlobalObject.gGetCostumeSuit [purchaseCostumeKind] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetPurchase;
             resultState = EGameResultState.eCostumeCanPurchase;
             ChangeMode (resultState);
             CostumeIcon2.sprite = CostumeSuitSelectIcon [purchaseCostumeKind];

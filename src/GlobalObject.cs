@@ -293,7 +293,7 @@ public class GlobalObject : MonoBehaviour {
 		// ホシクイ
 		gGetHoshikui	= new int[gHoshikuiKindMax];
 		for( i = 0; i < gHoshikuiKindMax; i ++ ){
-			gGetHoshikui[i]	= 0;
+			gGetHoshikui[i]	= (int)EHoshikuiGetStasus.eHoshikuiGetNone;
 		}
 		gGetHoshikui[0]	= (int)EHoshikuiGetStasus.eHoshikuiGetExsist;	// 最初はロボクイ
 		gGetHoshikui[2]	= (int)EHoshikuiGetStasus.eHoshikuiGetPurchase;	// 最初はサンセイウサギ
@@ -302,11 +302,11 @@ public class GlobalObject : MonoBehaviour {
 		// コスチューム
 		gGetCostume	= new int[gCostumeKindMax];
 		for( i = 0; i < gCostumeKindMax; i ++ ){
-			gGetCostume[i]	= 0;
+			gGetCostume[i]	= (int)ECostumeGetStasus.eCostumeGetNone;
 		}
 		gGetCostumeSuit	= new int[gCostumeSuitKindMax];
 		for( i = 0; i < gCostumeSuitKindMax; i ++ ){
-			gGetCostumeSuit[i]	= 0;
+			gGetCostumeSuit[i]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetNone;
 		}
 		gGetCostumeSuit[6]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetPurchase;	// 最初は制服コスから開始
 
@@ -760,13 +760,13 @@ public class GlobalObject : MonoBehaviour {
 		// コス
 		for( i = 6; i < 12; i ++ ){
 			j	= instance.CostumeGetConditions1[i];
-			if( j > 0 )		gGetCostumeSuit[j-1]	= -1;
+			if( j > 0 )		gGetCostumeSuit[j-1]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetNoExsist;
 			j	= instance.CostumeGetConditions3[i];
-			if( j > 0 )		gGetCostumeSuit[j-1]	= -1;
+			if( j > 0 )		gGetCostumeSuit[j-1]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetNoExsist;
 		}
 		
 		for( i= 0; i < gCostumeSuitKindMax; i ++ ){
-			if( gGetCostumeSuit[i] == -1 ){
+			if( gGetCostumeSuit[i] == (int)ECostumeSuitGetStasus.eCostumeSuitGetNoExsist ){
 				GetCostumeSuit( i, ECostumeGetStasus.eCostumeGetNoExsist );
 			}
 		}
@@ -787,18 +787,18 @@ public class GlobalObject : MonoBehaviour {
 				
 				// 4 or more cleared stages in the area give the j3 suit as owned (2) along with
 				// its costumes. 3 or more make the j1 suit purchasable (1).
-				if( j3 > 0 && gGetCostumeSuit[j3-1] == 0 && j2 >= 4 ){
-					gGetCostumeSuit[j3-1]	= 2;
+				if( j3 > 0 && gGetCostumeSuit[j3-1] == (int)ECostumeSuitGetStasus.eCostumeSuitGetNone && j2 >= 4 ){
+					gGetCostumeSuit[j3-1]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetHave;
 					GetCostumeSuit( j3-1, ECostumeGetStasus.eCostumeGetHave );
 				}
-				if( j1 > 0 && gGetCostumeSuit[j1-1] == 0 && j2 >= 3 ){
-					gGetCostumeSuit[j1-1]	= 1;
+				if( j1 > 0 && gGetCostumeSuit[j1-1] == (int)ECostumeSuitGetStasus.eCostumeSuitGetNone && j2 >= 3 ){
+					gGetCostumeSuit[j1-1]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetPurchase;
 				}
 			}
 			
 			// Suit 6 is always at least purchasable.
-			if( gGetCostumeSuit[6]	== 0 )
-				gGetCostumeSuit[6]	= 1;
+			if( gGetCostumeSuit[6]	== (int)ECostumeSuitGetStasus.eCostumeSuitGetNone )
+				gGetCostumeSuit[6]	= (int)ECostumeSuitGetStasus.eCostumeSuitGetPurchase;
 		}
 
 		

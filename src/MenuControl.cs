@@ -737,7 +737,7 @@ public class MenuControl : MonoBehaviour
 		// キャラ・コスチュームリスト状態表示初期化
 		CharInfoCharMax = 0;
 		for( int i = 0; i < GlobalObject.gHoshikuiKindMax; i++ ) {
-			if( GlobalObject.gGetHoshikui[i] != -1 ) {
+			if( GlobalObject.gGetHoshikui[i] != (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 				CharInfoCharMax++;
 			}
 		}
@@ -761,7 +761,7 @@ public class MenuControl : MonoBehaviour
 		int index = 0;
 		int nowpage = 0;
 		while( true ) {
-			if( GlobalObject.gGetHoshikui[index] != -1 ) {
+			if( GlobalObject.gGetHoshikui[index] != (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 				if( nowpage == offset ) {
 					break;
 				}
@@ -780,7 +780,7 @@ public class MenuControl : MonoBehaviour
 				}
 				else {
 					// 探索できていないインデックスを飛ばす
-					while( GlobalObject.gGetHoshikui[index] == -1 ) {
+					while( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 						index++;
 						if( index >= GlobalObject.gHoshikuiKindMax ) {
 							break;
@@ -790,7 +790,7 @@ public class MenuControl : MonoBehaviour
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
 						list.gameObject.SetActive(false);
 					}
-					else if( GlobalObject.gGetHoshikui[index] == 2 || GlobalObject.gGetHoshikui[index] == 3 ) {
+					else if( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist || GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite ) {
 						// States 2 and 3 mean owned, and 3 also means favourite. Other states get
 						// the locked button look and no icon.
 						list.gameObject.SetActive(true);
@@ -809,7 +809,7 @@ public class MenuControl : MonoBehaviour
 		index = topIndex;
 		foreach( Image list in ListIconImage ) {
 			if( index < GlobalObject.gHoshikuiKindMax && list.name == "CharaImg" ) {
-				while( GlobalObject.gGetHoshikui[index] == -1 ) {
+				while( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 					index++;
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
 						break;
@@ -819,7 +819,7 @@ public class MenuControl : MonoBehaviour
 				if( index >= GlobalObject.gHoshikuiKindMax ) {
 					list.gameObject.SetActive(false);
 				}
-				else if( GlobalObject.gGetHoshikui[index] == 2 || GlobalObject.gGetHoshikui[index] == 3 ) {
+				else if( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist || GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite ) {
 					list.gameObject.SetActive(true);
 					list.sprite = CharaSelectIcon[index];
 				}
@@ -835,7 +835,7 @@ public class MenuControl : MonoBehaviour
 		index = topIndex;
 		foreach( Image list in ListIconImage ) {
 			if( index < GlobalObject.gHoshikuiKindMax && list.name == "MyFavaridStar" ) {
-				while( GlobalObject.gGetHoshikui[index] == -1 ) {
+				while( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 					index++;
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
 						break;
@@ -845,7 +845,7 @@ public class MenuControl : MonoBehaviour
 				if( index >= GlobalObject.gHoshikuiKindMax ) {
 					break;
 				}
-				else if( GlobalObject.gGetHoshikui[index] == 3 ) {
+				else if( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite ) {
 					list.gameObject.SetActive(true);
 				}
 				else {
@@ -860,7 +860,7 @@ public class MenuControl : MonoBehaviour
 		index = topIndex;
 		foreach( Text list in txts ) {
 			if( index < GlobalObject.gHoshikuiKindMax && list.name == "CharaName" ) {
-				while( GlobalObject.gGetHoshikui[index] == -1 ) {
+				while( GlobalObject.gGetHoshikui[index] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 					index++;
 					if( index >= GlobalObject.gHoshikuiKindMax ) {
 						break;
@@ -926,7 +926,7 @@ public class MenuControl : MonoBehaviour
 		//
 		CosInfoCostumeMax = 0;
 		for( int i = 0; i < GlobalObject.gCostumeKindMax; i++ ) {
-			if( GlobalObject.gGetCostume[i] != -1 ) {
+			if( GlobalObject.gGetCostume[i] != (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 				CosInfoCostumeMax++;
 			}
 		}
@@ -947,7 +947,7 @@ public class MenuControl : MonoBehaviour
 		int index = 0;
 		int nowpage = 0;
 		while( true ) {
-			if( GlobalObject.gGetCostume[index] != -1 ) {
+			if( GlobalObject.gGetCostume[index] != (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 				if( nowpage == offset ) {
 					break;
 				}
@@ -973,7 +973,7 @@ public class MenuControl : MonoBehaviour
 				}
 				else {
 					// 探索できていないインデックスを飛ばす
-					while( GlobalObject.gGetCostume[index] == -1 ) {
+					while( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 						index++;
 						if( index >= GlobalObject.gCostumeKindMax ) {
 							break;
@@ -983,7 +983,7 @@ public class MenuControl : MonoBehaviour
 					if( index >= GlobalObject.gCostumeKindMax ) {
 						list.gameObject.SetActive(false);
 					}
-					else if( GlobalObject.gGetCostume[index] == 2 ) {
+					else if( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave ) {
 						list.gameObject.SetActive(true);
 						list.sprite = SelectMenuIcon;
 					}
@@ -1000,7 +1000,7 @@ public class MenuControl : MonoBehaviour
 		index = topIndex;
 		foreach( Image list in ListIconImage ) {
 			if( index < GlobalObject.gCostumeKindMax && list.name == "CharaImg" ) {
-				while( GlobalObject.gGetCostume[index] == -1 ) {
+				while( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 					index++;
 					if( index >= GlobalObject.gCostumeKindMax ) {
 						break;
@@ -1010,7 +1010,7 @@ public class MenuControl : MonoBehaviour
 				if( index >= GlobalObject.gCostumeKindMax ) {
 					list.gameObject.SetActive(false);
 				}
-				else if( GlobalObject.gGetCostume[index] == 2 ) {
+				else if( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave ) {
 					list.gameObject.SetActive(true);
 					list.sprite = CostumeSelectIcon[index];
 				}
@@ -1029,7 +1029,7 @@ public class MenuControl : MonoBehaviour
 			if( list.name == "CharaName" ) {
 				if( index < GlobalObject.gCostumeKindMax ) {
 				// 探索できていないインデックスを飛ばす
-				while( GlobalObject.gGetCostume[index] == -1 ) {
+				while( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 					index++;
 					if( index >= GlobalObject.gCostumeKindMax ) {
 						break;
@@ -1037,7 +1037,7 @@ public class MenuControl : MonoBehaviour
 				}
 
 					if( index < GlobalObject.gCostumeKindMax ) {
-						if( GlobalObject.gGetCostume[index] == 2 ) {
+						if( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave ) {
 							list.text = GlobalObject.instance.CostumeName[index];
 						}
 						else {
@@ -1098,7 +1098,7 @@ public class MenuControl : MonoBehaviour
 		int index = 0;
 		int nowpage = 0;
 		while( true ) {
-			if( GlobalObject.gGetHoshikui[index] != -1 ) {
+			if( GlobalObject.gGetHoshikui[index] != (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 				if( nowpage == offset ) {
 					break;
 				}
@@ -1117,7 +1117,7 @@ public class MenuControl : MonoBehaviour
 		// Counts the -1 slots before `no`, so that `no - idx + 1` is the 1-based position among
 		// listed characters. Example: no = 5 with two -1 slots before it shows 4.
 		for( int i = 0; i < no; i++ ) {
-			if( GlobalObject.gGetHoshikui[i] == -1 ) {
+			if( GlobalObject.gGetHoshikui[i] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist ) {
 				idx++;
 			}
 		}
@@ -1127,7 +1127,7 @@ public class MenuControl : MonoBehaviour
 		CharInfoNameText.text = GlobalObject.instance.HoshikuiName[no];
 		Image[] imgs = CharaIntroMenu.GetComponentsInChildren<Image>();
 
-		if( GlobalObject.gGetHoshikui[no] == 2 || GlobalObject.gGetHoshikui[no] == 3 ) {
+		if( GlobalObject.gGetHoshikui[no] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist || GlobalObject.gGetHoshikui[no] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite ) {
 			CharaIntroMenuButton.SetActive(true);
 			// 背景画像
 			foreach( Image img in imgs ) {
@@ -1161,7 +1161,7 @@ public class MenuControl : MonoBehaviour
 			}
 			// State 1 means the character is for sale in the shop. Any other unowned state shows
 			// the unlock condition.
-			if( GlobalObject.gGetHoshikui[no] == 1 ) {
+			if( GlobalObject.gGetHoshikui[no] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase ) {
 				CharInfoDescText.text = string.Format("今はショップにいるぞ、迎えに行ってあげよう！");			
 			}
 			else {
@@ -1632,7 +1632,7 @@ public class MenuControl : MonoBehaviour
 		
 		for( int i = 0; i < GlobalObject.gHoshikuiKindMax; i++ ) {
 			// Only state 1, which means for sale, is listed in the character shop.
-			if( GlobalObject.gGetHoshikui[i] != 1 ) {
+			if( GlobalObject.gGetHoshikui[i] != (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase ) {
 				continue;
 			}
 			// リストの追加
@@ -1925,7 +1925,7 @@ public class MenuControl : MonoBehaviour
 		
 		for( int i = 0; i < GlobalObject.gCostumeSuitKindMax; i++ ) {
 			// Only state 1, which means for sale, is listed in the costume shop.
-			if( GlobalObject.gGetCostumeSuit[i] != 1 ) {
+			if( GlobalObject.gGetCostumeSuit[i] != (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetPurchase ) {
 				continue;
 			}
 			// リストの追加
@@ -2101,7 +2101,7 @@ public class MenuControl : MonoBehaviour
 		
 		// 解放して★を減らす
 		if( n >= 0 ) {
-			GlobalObject.gGetHoshikui[n] = 2;			
+			GlobalObject.gGetHoshikui[n] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;			
 			// ★を減する
 			GlobalObject.gGetHoshiNumberTotal -= HoshikuiHoshiCost;
 
@@ -2329,7 +2329,7 @@ public class MenuControl : MonoBehaviour
 		// 有効化
 		if( n >= 0 ) {
 			// Marks the suit as owned and gives its parts, then takes the star cost and saves.
-			GlobalObject.gGetCostumeSuit[n] = 2;
+			GlobalObject.gGetCostumeSuit[n] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetHave;
 			// コスチュームを獲得させる
 			GlobalObject.GetCostumeSuit(n, GlobalObject.ECostumeGetStasus.eCostumeGetHave);			
 			// ★を減する
@@ -3357,7 +3357,7 @@ public class MenuControl : MonoBehaviour
 					// are skipped.
 					selectHoshikui = GlobalObject.gHoshikuiKindMax - 2;
 				}			
-			} while( GlobalObject.gGetHoshikui[selectHoshikui] == -1 );
+			} while( GlobalObject.gGetHoshikui[selectHoshikui] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist );
 			if( old != selectHoshikui && selectHoshikui >= 0 ) {
 				SoundManager.instance.PlaySE(0);
 				UpdateCharacterIntoroduction(selectHoshikui);
@@ -3425,7 +3425,7 @@ public class MenuControl : MonoBehaviour
 				if( selectHoshikui >= GlobalObject.gHoshikuiKindMax-1 ){
 					selectHoshikui = 0;
 				}			
-			} while( GlobalObject.gGetHoshikui[selectHoshikui] == -1 );
+			} while( GlobalObject.gGetHoshikui[selectHoshikui] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetNoExsist );
 			if( old != selectHoshikui ) {
 				SoundManager.instance.PlaySE(0);
 				UpdateCharacterIntoroduction(selectHoshikui);
@@ -3488,11 +3488,11 @@ public class MenuControl : MonoBehaviour
 	{
 		SoundManager.instance.PlaySE(0);
 		// Switches between owned (2) and favourite (3).
-		if( GlobalObject.gGetHoshikui[selectHoshikui] == 3 ) {
-			GlobalObject.gGetHoshikui[selectHoshikui] = 2;
+		if( GlobalObject.gGetHoshikui[selectHoshikui] == (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite ) {
+			GlobalObject.gGetHoshikui[selectHoshikui] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
 		}
 		else {
-			GlobalObject.gGetHoshikui[selectHoshikui] = 3;
+			GlobalObject.gGetHoshikui[selectHoshikui] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite;
 		}
 		GlobalObject.SaveGameData();
 	}
@@ -3506,7 +3506,7 @@ public class MenuControl : MonoBehaviour
 		int index = 0;
 		int nowpage = 0;
 		while( true ) {
-			if( GlobalObject.gGetCostume[index] != -1 ) {
+			if( GlobalObject.gGetCostume[index] != (int)GlobalObject.ECostumeGetStasus.eCostumeGetNoExsist ) {
 				if( nowpage == offset ) {
 					break;
 				}
@@ -3516,7 +3516,7 @@ public class MenuControl : MonoBehaviour
 		}
 
 		// Only costumes in state 2 can be worn. Any other state plays the cancel sound.
-		if( GlobalObject.gGetCostume[index] == 2 ) {
+		if( GlobalObject.gGetCostume[index] == (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave ) {
 			SoundManager.instance.PlaySE(0);
 			GlobalObject.SetCostume(index);
 		}

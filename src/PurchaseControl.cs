@@ -60,13 +60,13 @@ public class PurchaseControl : MonoBehaviour, IStoreListener
 		string[] part = id.Split('_');		// hk_jpn_種類_番号_...
 		int no = int.Parse(part[3]);
 		if( part[2] == "character" ){
-			GlobalObject.gGetHoshikui[no-1] = 2;
+			GlobalObject.gGetHoshikui[no-1] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
 			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter) == 0 ){
 				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCharacter, 1);
 			}
 		}
 		else if( part[2] == "costume" ){
-			GlobalObject.gGetCostumeSuit[no-1] = 2;
+			GlobalObject.gGetCostumeSuit[no-1] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetHave;
 			GlobalObject.GetCostumeSuit(no-1, GlobalObject.ECostumeGetStasus.eCostumeGetHave);
 			if( GlobalObject.GetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet) == 0 ){
 				GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagFirstCostumeGet, 1);

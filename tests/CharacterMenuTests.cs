@@ -10,7 +10,7 @@ public class CharacterMenuTests : GameTest
     [Fact]
     public void CharactersAreListedIntroducedBroughtAndMarkedFavourite()
     {
-        StartOn("Menu", () => GlobalObject.gGetHoshikui[5] = 2);
+        StartOn("Menu", () => GlobalObject.gGetHoshikui[5] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist);
         Do("click CharaButton", "click CharacterSelectButton");
         var shown = Show();
         Assert.Contains("MenuPageText:  1/ 2", shown);
@@ -60,7 +60,7 @@ public class CharacterMenuTests : GameTest
         Do("click PrevArrow2");
         Assert.Contains("CharInfoNameText: Chara19", Show());
 
-        GlobalObject.gGetHoshikui[19] = 3;
+        GlobalObject.gGetHoshikui[19] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiFavourite;
         Do("click CharaButton", "click CharacterSelectButton", "click NextArrow");
         Assert.Contains("ListButton5/CharaName: Chara20", Show());
         Assert.Contains("ListButton5/MyFavaridStar: FavouriteStar", Show());
@@ -70,7 +70,7 @@ public class CharacterMenuTests : GameTest
     [Fact]
     public void OwnedCostumesAreWornAndTakenOffOnTheModel()
     {
-        StartOn("Menu", () => GlobalObject.gGetCostume[2] = 2);
+        StartOn("Menu", () => GlobalObject.gGetCostume[2] = (int)GlobalObject.ECostumeGetStasus.eCostumeGetHave);
         Do("click CharaButton", "click CostumeSelectButton");
         var shown = Show();
         Assert.Contains("MenuPageText:  1/ 3", shown);

@@ -53,7 +53,7 @@ public class GameDataRuleTests : GameTest
     public void LoadingMarksNotImplementedEntriesAgainAndGrantsCostumesForClearedStages()
     {
         Host.Start(null);
-        GlobalObject.gGetHoshikui[19] = 2;
+        GlobalObject.gGetHoshikui[19] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
         for (int stage = 0; stage < 4; stage++) GlobalObject.SetScore(0, stage, 1);
         GlobalObject.SaveGameData();
 

@@ -68,7 +68,7 @@ public class ItemShopTests : GameTest
         Assert.Equal(2, GlobalObject.gGetHoshikui[2]);
         Assert.Equal(10, GlobalObject.gGetHoshiNumberTotal);
 
-        StartOn("Menu", () => { GlobalObject.gGetHoshikui[0] = 1; GlobalObject.gGetHoshiNumberTotal = 60; });
+        StartOn("Menu", () => { GlobalObject.gGetHoshikui[0] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase; GlobalObject.gGetHoshiNumberTotal = 60; });
         Do("click ShopButton", "click CharacterShopButton", "click ListItem(Clone)", "click ShopCosPopupYesButton", "click PopupOkButton");
         Assert.Equal(2, GlobalObject.gGetHoshikui[0]);
         Assert.Equal(10, GlobalObject.gGetHoshiNumberTotal);

@@ -84,10 +84,10 @@ public class ResultTests : StageTest
         {
             for (int a = 0; a < 6; a++) GlobalObject.gArea[a] = 7;
             for (int a = 0; a < 6; a++) for (int s = 0; s < 6; s++) GlobalObject.SetScore(a, s, 6);
-            GlobalObject.gGetHoshikui[1] = 2;
-            GlobalObject.gGetHoshikui[6] = 1;
-            GlobalObject.gGetCostumeSuit[0] = 2;
-            GlobalObject.gGetCostumeSuit[1] = 1;
+            GlobalObject.gGetHoshikui[1] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetExsist;
+            GlobalObject.gGetHoshikui[6] = (int)GlobalObject.EHoshikuiGetStasus.eHoshikuiGetPurchase;
+            GlobalObject.gGetCostumeSuit[0] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetHave;
+            GlobalObject.gGetCostumeSuit[1] = (int)GlobalObject.ECostumeSuitGetStasus.eCostumeSuitGetPurchase;
             GlobalObject.SetFlag((int)GlobalObject.EGameFlag.eGameFlagGiftArea1, 1);
         });
         Do("send Player OnClickForceStageClear", "wait 2");
