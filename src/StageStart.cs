@@ -30,8 +30,8 @@ public class StageStart : MonoBehaviour {
 		//目標通過枚数表示
 		Text textStageStartEffectTargetNum = transform.FindChild("StartEffectTarget/StartEffectTargetNum").GetComponent<Text>();
 		GlobalObject globalObject = GameObject.Find("GameData").GetComponent<GlobalObject>();
-		// Index assumes six stages per area, e.g. area 2 stage 3 gives (2-1)*6+3-1 = 8.
-		textStageStartEffectTargetNum.text = "" + globalObject.StagePassingMark[(GlobalObject.gSelectedArea - 1)*6 + GlobalObject.gSelectedStage - 1];
+		// Index is area-major: with gStageNum 6, area 2 stage 3 gives (2-1)*6+3-1 = 8.
+		textStageStartEffectTargetNum.text = "" + globalObject.StagePassingMark[(GlobalObject.gSelectedArea - 1)*GlobalObject.gStageNum + GlobalObject.gSelectedStage - 1];
 		
 		//ハイスコア表示
 		Text textStageStartEffectHighNum = transform.FindChild("StartEffectHigh/StartEffectHighNum").GetComponent<Text>();
